@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether an ability harms or helps its target.
+/// </summary>
+public enum AbilityBehavior
+{
+    Detrimental,
+    Beneficial
+}

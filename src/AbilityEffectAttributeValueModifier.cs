@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether an attribute value is added to or scaled.
+/// </summary>
+public enum AbilityEffectAttributeValueModifier
+{
+    Add,
+    Scale
+}

@@ -1,0 +1,25 @@
+/// <summary>
+/// Kinds of effect an ability can apply. The Recieved spellings are the member names as they stand.
+/// </summary>
+public enum AbilityEffectType
+{
+    Stun,
+    Periodic,
+    MovementSpeed,
+    Shield,
+    Silence,
+    Attribute,
+    BasicAbilitySpeed,
+    DamageDealt,
+    DamageRecieved,
+    HealingDealt,
+    HealingRecieved,
+    Powerup,
+    Sleep,
+    Dispel,
+    Reflect,
+    Link,
+    FactionSwitch,
+    Steal,
+    Fear
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// How an ability reaches its target.
+/// </summary>
+public enum AbilityType
+{
+    Melee,
+    Projectile,
+    AreaOfEffect,
+    Self,
+}

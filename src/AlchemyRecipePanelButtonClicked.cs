@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised when the recipe panel button is clicked.
+/// </summary>
+public delegate void AlchemyRecipePanelButtonClicked();

@@ -1,0 +1,8 @@
+/// <summary>
+/// Animation layers for the door and the lever.
+/// </summary>
+public enum ArenaDoorAnimationLayer
+{
+    Door,
+    Lever
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Vertical or horizontal axis.
+/// </summary>
+public enum Axis
+{
+    Vertical,
+    Horizontal
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Three bomb sizes.
+/// </summary>
+public enum BombSize
+{
+    Small,
+    Medium,
+    Large
+}

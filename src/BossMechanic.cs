@@ -1,0 +1,9 @@
+/// <summary>
+/// Attacks a boss can use.
+/// </summary>
+public enum BossMechanic
+{
+    ThrowBombs,
+    SpawnEffectZones,
+    SpawnBeamEmitters
+}

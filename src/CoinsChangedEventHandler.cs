@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised with the new coin total.
+/// </summary>
+public delegate void CoinsChangedEventHandler(int coins);

@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised when the costume changes.
+/// </summary>
+public delegate void CostumeChangedEventHandler();

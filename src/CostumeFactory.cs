@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using System.IO;
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Lazily builds one shared list of costumes per equipment slot from sprites under Resources, and
+/// copies unlock state to and from the save file.
+/// </summary>
+public static class CostumeFactory
+{
+	private const string ResourceFolderName = "Costume";
+
+	/// <summary>
+	/// Null until first use; every public entry point except SaveToMemoryCard loads it first.
+	/// </summary>
+	private static Dictionary<EquipmentSlot, List<Costume>> costumes;
+
+	public static Sprite GetSprite(string spriteName)
+	{
+		if (costumes == null)
+		{
+			LoadCostumes();
+		}
+		foreach (List<Costume> costume in costumes.Values)
+		{
+			foreach (Costume item in costume)
+			{
+				// Matches by sprite name across all slots and rarities, so the first match wins if
+				// two sprites share a name.
+				if (item.sprite.name == spriteName)
+				{
+					return item.sprite;
+				}
+			}
+		}
+		return null;
+	}
+
+	public static List<Costume> GetCostumes(EquipmentSlot equipmentSlot)
+	{
+		if (costumes == null)
+		{
+			LoadCostumes();
+		}
+		if (costumes.ContainsKey(equipmentSlot))
+		{
+			return costumes[equipmentSlot];
+		}
+		return new List<Costume>();
+	}
+
+	private static void LoadCostumes()
+	{
+		costumes = new Dictionary<EquipmentSlot, List<Costume>>();
+		// Every slot gets an entry, even with no sprites, so ContainsKey below is false only for
+		// values outside the enum.
+		foreach (EquipmentSlot slot in Enum.GetValues(typeof(EquipmentSlot)))
+		{
+			List<Costume> list = new List<Costume>();
+			foreach (Rarity rarity in Enum.GetValues(typeof(Rarity)))
+			{
+				// Path is Costume/<slot>/<rarity>; a missing folder yields an empty array, not an
+				// error.
+				Sprite[] sprites = Resources.LoadAll<Sprite>(GetSpritePath(slot, rarity));
+				list.AddRange(InitializeCostumes(sprites, rarity));
+			}
+			costumes.Add(slot, list);
+		}
+	}
+
+	private static List<Costume> InitializeCostumes(Sprite[] sprites, Rarity rarity)
+	{
+		List<Costume> list = new List<Costume>();
+		foreach (Sprite spr in sprites)
+		{
+			// Every costume starts locked; only save data can unlock it.
+			list.Add(new Costume(spr, rarity, true));
+		}
+		return list;
+	}
+
+	private static string GetSpritePath(EquipmentSlot equipmentSlot, Rarity rarity)
+	{
+		return Path.Combine(Path.Combine(ResourceFolderName, equipmentSlot.ToString()), rarity.ToString());
+	}
+
+	public static void LoadFromMemoryCard()
+	{
+		if (MemoryCard.LoadedCharacter != null)
+		{
+			if (costumes == null)
+			{
+				LoadCostumes();
+			}
+			foreach (KeyValuePair<EquipmentSlot, CostumeSaveData[]> costumeUnlock in MemoryCard.LoadedCharacter.costumeUnlocks)
+			{
+				if (!costumes.ContainsKey(costumeUnlock.Key))
+				{
+					continue;
+				}
+				CostumeSaveData[] value = costumeUnlock.Value;
+				foreach (CostumeSaveData data in value)
+				{
+					foreach (Costume item in costumes[costumeUnlock.Key])
+					{
+						// Replaces the costume's save data object with the loaded one, matched by
+						// sprite name; unmatched entries are ignored.
+						if (item.IsMatch(data))
+						{
+							item.saveData = data;
+						}
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Only unlocked costumes are written; a slot with none is saved as an empty array, replacing
+	/// any earlier unlocks.
+	/// </summary>
+	public static void SaveToMemoryCard()
+	{
+		if (!(MemoryCard.LoadedCharacter != null))
+		{
+			return;
+		}
+		Dictionary<EquipmentSlot, CostumeSaveData[]> dictionary = new Dictionary<EquipmentSlot, CostumeSaveData[]>();
+		// Iterates costumes without a null check, so this assumes a load has already happened.
+		foreach (KeyValuePair<EquipmentSlot, List<Costume>> slotCostumes in costumes)
+		{
+			List<CostumeSaveData> list = new List<CostumeSaveData>();
+			foreach (Costume costume in slotCostumes.Value)
+			{
+				if (!costume.Locked)
+				{
+					list.Add(costume.saveData);
+				}
+			}
+			dictionary.Add(slotCostumes.Key, list.ToArray());
+		}
+		MemoryCard.LoadedCharacter.costumeUnlocks = dictionary;
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Door animation layers.
+/// </summary>
+public enum DoorAnimationLayer
+{
+    Base,
+    Lock
+}

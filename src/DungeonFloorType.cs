@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a floor is standard or a boss floor.
+/// </summary>
+public enum DungeonFloorType
+{
+    Standard,
+    Boss
+}

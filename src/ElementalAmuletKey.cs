@@ -1,0 +1,6 @@
+/// <summary>
+/// Key pickup; all behaviour comes from the base collectable.
+/// </summary>
+public class ElementalAmuletKey : ElementalAmuletCollectable
+{
+}

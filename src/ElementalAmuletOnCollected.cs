@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised with the amulet collectable that was picked up.
+/// </summary>
+public delegate void ElementalAmuletOnCollected(ElementalAmuletCollectable collectable);

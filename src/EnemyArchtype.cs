@@ -1,0 +1,47 @@
+/// <summary>
+/// Stat profiles for enemies. Compound names combine the traits of the simple names, such as Slow
+/// and Tank in SlowTank.
+/// </summary>
+public enum EnemyArchtype
+{
+    Default,
+    WeakTank,
+    SlowTank,
+    SubduedTank,
+    SquishyStrong,
+    SlowStrong,
+    SubduedStrong,
+    SquishyArmored,
+    WeakArmored,
+    SlowArmored,
+    SubduedArmored,
+    SquishyFast,
+    WeakFast,
+    SubduedFast,
+    SquishyFrenzied,
+    WeakFrenzied,
+    SlowFrenzied,
+    SlowSubduedStrongTank,
+    WeakSubduedFastTank,
+    WeakSlowFrenziedTank,
+    SquishySubduedFastStrong,
+    SquishySlowFrenziedStrong,
+    SquishyWeakFastFrenzied,
+    SlowSubduedArmoredTank,
+    WeakSubduedArmoredTank,
+    WeakSlowArmoredTank,
+    SlowSubduedArmoredStrong,
+    SquishySubduedArmoredStrong,
+    SquishySlowArmoredStrong,
+    WeakSubduedArmoredFast,
+    SquishySubduedArmoredFast,
+    SquishyWeakArmoredFast,
+    WeakSlowArmoredFrenzied,
+    SquishySlowArmoredFrenzied,
+    SquishyWeakArmoredFrenzied,
+    MeleeWalker,
+    MeleeFlyer,
+    ProjectileWalker,
+    ProjectileFlyer,
+    StrongTank
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether an enemy walks or flies.
+/// </summary>
+public enum EnemyMovementType
+{
+    Walker,
+    Flyer
+}

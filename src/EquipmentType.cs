@@ -1,0 +1,8 @@
+/// <summary>
+/// Armour or weapon.
+/// </summary>
+public enum EquipmentType
+{
+    Armor,
+    Weapon
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Serializable so it can be stored in saved data.
+/// </summary>
+[System.Serializable]
+public enum Faction
+{
+    Good,
+    Evil
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Gem crafter event with no arguments.
+/// </summary>
+public delegate void GemCrafterEventHandler();

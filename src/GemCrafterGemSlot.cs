@@ -1,0 +1,6 @@
+/// <summary>
+/// Slot restricted to gems.
+/// </summary>
+public class GemCrafterGemSlot : ItemSlot<Gem> {
+
+}

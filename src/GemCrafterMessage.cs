@@ -1,0 +1,9 @@
+/// <summary>
+/// Messages shown by the gem crafter.
+/// </summary>
+public enum GemCrafterMessage
+{
+    Default,
+    NotEnoughGems,
+    NoGemSockets
+}

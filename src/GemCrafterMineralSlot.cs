@@ -1,0 +1,6 @@
+/// <summary>
+/// Slot restricted to minerals.
+/// </summary>
+public class GemCrafterMineralSlot : ItemSlot<Mineral> {
+
+}

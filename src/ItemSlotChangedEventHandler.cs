@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised when the contents of an item slot change.
+/// </summary>
+public delegate void ItemSlotChangedEventHandler();

@@ -1,0 +1,9 @@
+/// <summary>
+/// Undiscovered, then NewDiscovery until viewed, then Discovered.
+/// </summary>
+public enum JournalCategoryItemState
+{
+    Undiscovered,
+    NewDiscovery,
+    Discovered
+}

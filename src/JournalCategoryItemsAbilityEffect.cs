@@ -1,0 +1,10 @@
+[System.Serializable]
+public class JournalCategoryItemsAbilityEffect : JournalCategoryItems
+{
+    public JournalCategoryItemAbilityEffect[] items;
+
+    public override JournalCategoryItem[] GetItems()
+    {
+        return items;
+    }
+}

@@ -1,0 +1,10 @@
+[System.Serializable]
+public class JournalCategoryItemsAchievement : JournalCategoryItems
+{
+    public JournalCategoryItemAchievement[] items;
+
+    public override JournalCategoryItem[] GetItems()
+    {
+        return items;
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class LevelBombSize
+{
+    public int level;
+    public BombSize bombSize;
+}

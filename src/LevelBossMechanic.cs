@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class LevelBossMechanic
+{
+    public int level;
+    public BossMechanic bossMechanic;
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Kinds of material item.
+/// </summary>
+public enum MaterialType
+{
+    Mineral,
+    Aether,
+}

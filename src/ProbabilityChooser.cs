@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Weighted pick over entries whose weights need not sum to one.
+/// </summary>
+public class ProbabilityChooser<ProbT, T> where ProbT : Probability<T>
+{
+	public List<ProbT> probabilities;
+
+	public virtual T Roll()
+	{
+		float totalChance = GetTotalChance();
+		// Example: weights 1 and 3 give a range of 0 to 4, and a value of 2.5 picks the second
+		// entry.
+		float num = Random.value * totalChance;
+		foreach (ProbT probability in probabilities)
+		{
+			if (num < probability.TotalChance)
+			{
+				return probability.type;
+			}
+			num -= probability.TotalChance;
+		}
+		// Reached only if the list is empty or every weight is zero.
+		return default(T);
+	}
+
+	private float GetTotalChance()
+	{
+		float num = 0f;
+		foreach (ProbT probability in probabilities)
+		{
+			num += probability.TotalChance;
+		}
+		return num;
+	}
+
+	public float GetChance(T type)
+	{
+		foreach (ProbT probability in probabilities)
+		{
+			if (EqualityComparer<T>.Default.Equals(type, probability.type))
+			{
+				// A share of the total; zero total weights give NaN.
+				return probability.TotalChance / GetTotalChance();
+			}
+		}
+		return 0f;
+	}
+
+	public void ResetChanceModifiers()
+	{
+		foreach (ProbT probability in probabilities)
+		{
+			probability.ResetChanceModifier();
+		}
+	}
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised with the tier of the completed quest.
+/// </summary>
+public delegate void QuestCompletedEventHandler(QuestTier questTier);

@@ -1,0 +1,12 @@
+/// <summary>
+/// Rarity from lowest to highest.
+/// </summary>
+public enum Rarity
+{
+    Common,
+    Good,
+    Rare,
+    Epic,
+    Legendary,
+    Artifact
+}

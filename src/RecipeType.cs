@@ -1,0 +1,7 @@
+/// <summary>
+/// Alchemy is the only recipe kind.
+/// </summary>
+public enum RecipeType
+{
+    Alchemy
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Moves one way only: Untriggered, then Triggered, then Complete.
+/// </summary>
+public enum TutorialWispWaypointState
+{
+    Untriggered,
+    Triggered,
+    Complete
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which volume a slider controls.
+/// </summary>
+public enum VolumeSliderType
+{
+    Music,
+    Sound
+}

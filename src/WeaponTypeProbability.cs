@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Serializable form so the inspector can edit it.
+/// </summary>
+[Serializable]
+public class WeaponTypeProbability : Probability<WeaponType>
+{
+}
