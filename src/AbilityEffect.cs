@@ -38,7 +38,7 @@ public class AbilityEffect : MonoBehaviour
     {
         // Built from duration as it is at Awake; later changes to duration only take effect on
         // Restart.
-        this.cooldown = new Cooldown(duration);
+        this.cooldown = new Cooldown(duration, true);
         InstantiateVisual();
     }
 
@@ -111,14 +111,14 @@ public class AbilityEffect : MonoBehaviour
 
     public virtual void ModifyValue(float abilityValue, float abilityValueEffective)
     {
-        value = GetModifiedValue(abilityValue, abilityValueEffective);
+        value = GetModifiedValue(abilityValue, abilityValueEffective, target);
     }
 
     /// <summary>
     /// Example: value 0.5 with AbilityValuePercent and abilityValue 40 gives 20. ModifyValue
     /// overwrites value, so a second call compounds.
     /// </summary>
-    public float GetModifiedValue(float abilityValue, float abilityValueEffective)
+    public float GetModifiedValue(float abilityValue, float abilityValueEffective, Character target)
     {
         switch (valueModifier)
         {
@@ -127,7 +127,6 @@ public class AbilityEffect : MonoBehaviour
             case AbilityEffectValueModifier.AbilityValuePercentEffective:
                 return value * abilityValueEffective;
             case AbilityEffectValueModifier.TargetHealthPercent:
-                // Needs the target set first.
                 return value * target.TotalHealth;
             default:
                 return value;
@@ -200,7 +199,7 @@ public class AbilityEffect : MonoBehaviour
         Restarted = true;
         this.value = value;
         // A new cooldown restores the full duration but keeps the earlier diminishing value.
-        this.cooldown = new Cooldown(duration);
+        this.cooldown = new Cooldown(duration, true);
         InstantiateVisual();
         PlaySound();
     }

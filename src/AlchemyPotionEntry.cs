@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public delegate void AlchemyPotionEntryClickedEventHandler(AlchemyPotion alchemyPotion);
-
 /// <summary>
 /// One clickable row in the potion list, tinted by how much of the potion has been learned.
 /// </summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public delegate void AlchemyPotionRankButtonClickedEventHandler(AlchemyPotionRank alchemyPotionRankButton);
-
 /// <summary>
 /// A single rank button showing a Roman numeral, coloured by whether that rank is learned.
 /// </summary>

@@ -13,6 +13,14 @@ public delegate void ArenaEnemySpawnedEventHandler(Enemy enemy, Arena.EnemyAffix
 /// </summary>
 public class Arena : CombatZone
 {
+    /// <summary>
+    /// Affix rolled for an enemy spawned in the arena.
+    /// </summary>
+    public enum EnemyAffix
+    {
+        None
+    }
+
     public ArenaEnemySummoner arenaEnemySummoner;
     public Vector2 playerStartPosition;
     public Vector2[] enemySummonerPositions;
@@ -206,8 +214,7 @@ public class Arena : CombatZone
         Debug.Log($"Distributing {spawnCount} enemies");
         for (int i = 0; i < spawnCount; i++)
         {
-            // Random.value can return 1, which would make the index equal to Count.
-            int selectedSummonerIndex = (int)(Random.value * enemySummoners.Count);
+            int selectedSummonerIndex = Random.Range(0, enemySummoners.Count);
             enemySummoners[selectedSummonerIndex].IncrementSummonCount();
 
             // Only the summoner picked first waits the full duration for its last enemy, which

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Carries the world position where a summoner placed an enemy.
-/// </summary>
-public delegate void ArenaSummonEnemyEventHandler(Vector2 position);
-
-/// <summary>
 /// Spreads its summonCount spawns over summonDuration with random gaps, then stays active until
 /// that duration runs out.
 /// </summary>

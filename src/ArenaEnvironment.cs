@@ -33,8 +33,7 @@ public class ArenaEnvironment : MonoBehaviour
     {
         if (fogColors.Length > 0)
         {
-            // Random.value can be 1, which would index past the end of the array.
-            Color color = fogColors[(int)(Random.value * fogColors.Length)];
+            Color color = fogColors[Random.Range(0, fogColors.Length)];
             color.a = alpha;
             return color;
         }

@@ -1,17 +1,4 @@
 /// <summary>
-/// Order of members matters: ToString output and any int casts of these values follow this
-/// sequence.
-/// </summary>
-public enum AttributeType
-{
-    Health,
-    Armor,
-    Crit,
-    Dodge,
-    Power
-}
-
-/// <summary>
 /// Whole-number stat set; percent stats are stored in hundredths of a percent, so 10000 means 100%.
 /// </summary>
 [System.Serializable]

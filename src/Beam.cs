@@ -44,14 +44,14 @@ public class Beam : MonoBehaviour
     {
         float totalAngle = parentAngle + angle;
         RaycastHit2D hit = Physics2D.Raycast(transform.position, GetDirection(totalAngle), maxDistance, layerMask);
-        // When the ray hits nothing, hit.point is the zero vector, so the length is measured to
-        // the origin.
-        visual.SetLength(Vector2.Distance(transform.position, hit.point));
+        // When the ray hits nothing, the beam ends at maxDistance.
+        Vector2 end = hit.collider != null ? hit.point : (Vector2)transform.position + GetDirection(totalAngle) * maxDistance;
+        visual.SetLength(Vector2.Distance(transform.position, end));
         visual.SetAngle(Mathf.Rad2Deg * totalAngle);
 
         if (collisionPoint != null)
         {
-            collisionPoint.transform.position = hit.point;
+            collisionPoint.transform.position = end;
         }
     }
 

@@ -281,7 +281,7 @@ public abstract class Character : MonoBehaviour
 			if (damageTaken >= 1)
 			{
 				this.currentHealth -= damageTaken;
-				this.SpawnCombatText(damageTaken.ToString(), crit ? CombatTextType.Crit : CombatTextType.Normal);
+				this.SpawnCombatText(damageTaken.ToString(), crit ? CombatTextType.Crit : CombatTextType.Damage);
 				this.audioSource.PlayOneShot(this.sounds.damage.GetAudioClip());
 				if (crit)
 				{
@@ -1871,7 +1871,7 @@ public abstract class Character : MonoBehaviour
     {
         if (ability.Effects != null)
         {
-            for (int i = 0; i < ability.Effects.Length; i++)
+            for (int i = 0; i < ability.Effects.Count; i++)
             {
                 // Effects that ignore death still land when the hit killed the target.
                 if (this.Alive || ability.Effects[i].IgnoresDeath)
@@ -1911,7 +1911,7 @@ public abstract class Character : MonoBehaviour
 		}
 		else
 		{
-			this.effects.TryReapply(abilityEffect, abilityEffect.GetModifiedValue(abilityValue, abilityValueEffective));
+			this.effects.TryReapply(abilityEffect, abilityEffect.GetModifiedValue(abilityValue, abilityValueEffective, this));
 		}
 	}
 

@@ -8,6 +8,11 @@ public class ChestSpawner : Spawner
     public Chest[] chestObjects;
     public RarityProbabilityChooser rarityChooser;
 
+    public override float GetAverageSpawnValue(int level)
+    {
+        return 0;
+    }
+
     protected override void SpawnSingle(int level, Vector2 position)
     {
         Rarity rarity = rarityChooser.Roll().Clamp(level);

@@ -75,7 +75,7 @@ public class Dialog : MonoBehaviour
     /// Yields until the animator's "Open" bool goes false, so callers can wait for the player to
     /// read every message.
     /// </summary>
-    public IEnumerator OpenWaitToClose(DialogProfileType profileType, string[] messages)
+    public IEnumerator OpenWaitToClose(DialogProfileType profileType, params string[] messages)
     {
         Open(profileType, messages);
 

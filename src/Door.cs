@@ -2,8 +2,6 @@ using System.Collections;
 
 using UnityEngine;
 
-public delegate void DoorEnteredEventHandler(Door door);
-
 public abstract class Door : Interactable
 {
     public bool open;

@@ -473,7 +473,9 @@ public class Dungeon : CombatZone
     {
         // Marks this tier collected and unlocks the next tier before the exit door opens.
         MemoryCard.LoadedCharacter.SetDungeonTierStatus(GameManager.Instance.CurrentDungeonTier, DungeonTierStatus.Collected);
-        MemoryCard.LoadedCharacter.SetDungeonTierStatus(GameManager.Instance.CurrentDungeonTier.GetNextDungeonTier(), DungeonTierStatus.Available);
+        DungeonTier nextDungeonTier = GameManager.Instance.CurrentDungeonTier.GetNextDungeonTier();
+        if (nextDungeonTier != null)
+            MemoryCard.LoadedCharacter.SetDungeonTierStatus(nextDungeonTier, DungeonTierStatus.Available);
         yield return StartCoroutine((exitDoor as DungeonVortexDoor).SetOpen(true));
     }
     void ExitDoorEntered(Door door)
@@ -532,9 +534,9 @@ public class Dungeon : CombatZone
                 enemySpawner.Boss.SetChanneling(true);
                 switch (GetBossMechanic())
                 {
-                    case BossMechanic.ThrowBombs: yield return StartCoroutine(ThrowBombs()); break;
-                    case BossMechanic.SpawnEffectZones: yield return StartCoroutine(SpawnEffectZones()); break;
-                    case BossMechanic.SpawnBeamEmitters: yield return StartCoroutine(SpawnBeamEmitters()); break;
+                    case BossMechanic.ThrowBombs: yield return ThrowBombs(); break;
+                    case BossMechanic.SpawnEffectZones: yield return SpawnEffectZones(); break;
+                    case BossMechanic.SpawnBeamEmitters: yield return SpawnBeamEmitters(); break;
                 }
                 enemySpawner.Boss.SetChanneling(false);
             }
@@ -572,7 +574,7 @@ public class Dungeon : CombatZone
         {
             if (!BossAlive)
                 break;
-            yield return StartCoroutine(bombSpawner.SpawnMultiple(GetBombSize(), enemySpawner.Boss.transform));
+            yield return bombSpawner.SpawnMultiple(GetBombSize(), enemySpawner.Boss.transform);
             yield return new WaitForSeconds(bossParameters.bombSpawnDelay);
         }
     }

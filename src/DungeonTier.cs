@@ -47,7 +47,7 @@ public class DungeonTier
 
     public bool ShouldOpenFinalBossDoor {
         get {
-            return element == Element.NoElement && tier == Tier.Tier1;
+            return element == ElementExtensionMethods.maxStandardElement && tier == Tier.Tier1;
         }
     }
 
@@ -55,7 +55,7 @@ public class DungeonTier
     {
         // After the final-boss element, progression moves to Nature of the next tier. Past the
         // final boss of Tier4 there is no next dungeon, so null is returned.
-        if (element < Element.FinalBoss)
+        if (element < ElementExtensionMethods.finalBossElement)
         {
             return new DungeonTier(tier, element.GetNextElement());
         }

@@ -83,7 +83,7 @@ public class DungeonTierInfo : MonoBehaviour
                 return;
 
             bool lastFloor = i == count - 1;
-            DungeonFloorType floorType = bossFinalFloor && lastFloor ? DungeonFloorType.Boss : DungeonFloorType.Normal;
+            DungeonFloorType floorType = bossFinalFloor && lastFloor ? DungeonFloorType.Boss : DungeonFloorType.Standard;
 
             DungeonFloorStatusIndicator statusIndicator = 
                 Instantiate(GetFloorStatusIndicator(floorType), floorStatusIndicatorPanel);

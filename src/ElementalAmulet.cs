@@ -637,8 +637,7 @@ public class ElementalAmulet : MonoBehaviour
     {
         for (int n = 0; n < count; n++)
         {
-            // Random.value can return 1, which would give an index equal to Length.
-            Element element = elements[(int)(UnityEngine.Random.value * elements.Length)];
+            Element element = elements[UnityEngine.Random.Range(0, elements.Length)];
 
             SpawnFirework(element, position);
 

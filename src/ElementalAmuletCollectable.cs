@@ -1,8 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-public delegate void ElementalAmuletOnCollected(ElementalAmuletCollectable collectable);
-
 /// <summary>
 /// Pickup that hides itself on the player's first touch, plays the player's collect interaction,
 /// then notifies listeners and destroys itself.

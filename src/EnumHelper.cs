@@ -49,6 +49,6 @@ public static class EnumHelper
 
 	static int GetRandomIndex( int maxValue )
 	{
-		return (int)( UnityEngine.Random.value * maxValue );
+		return UnityEngine.Random.Range( 0, maxValue );
 	}
 }

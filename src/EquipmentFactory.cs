@@ -24,7 +24,7 @@ public static class EquipmentFactory
                     "Stone", "Primitive", "Dirty", "Splintered", "Corroded", "Warped", "Lost", "Charred", "Bent"}
             },
             {
-                Rarity.Uncommon, new List<string> { "Good", "Weathered", "Forged", "Rigid", "Old", "Oxidized", "Stubby",
+                Rarity.Good, new List<string> { "Good", "Weathered", "Forged", "Rigid", "Old", "Oxidized", "Stubby",
                     "Infantry", "Recruit's", "Used", "Discarded", "Training", "Simple", "Corporal's", "Grunt's",
                     "Sergeant's", "Scout's", "Private's", "Soldier's", "Solid", "Footman's"}
             },
@@ -51,14 +51,14 @@ public static class EquipmentFactory
                     "Warmongering", "Tyrannical", "Wrathful", "Royal", "Exotic", "Blazing", "Dazzling", "Crackling"}
             },
             {
-                Rarity.Mythic, new List<string> {"Ancient", "Worldbreaker's", "King's", "Unbreakable", "Eradicator's", "Executioner's", "High Warlord's",
+                Rarity.Artifact, new List<string> {"Ancient", "Worldbreaker's", "King's", "Unbreakable", "Eradicator's", "Executioner's", "High Warlord's",
                     "Grand Marshal's", "Ae'rok's", "Mo'rel's", "Rhu'dae's", "Fleet Admiral's", "Cataclysmic", "Crystalforged", "Doomforged", "Shadowforged", "Titanic",
                     "Scourgebourne", "Horrifying", "Chaotic"}
             }
         };
 
     /// <summary>
-    /// Only Legendary and Mythic have suffixes; other rarities get an empty string from
+    /// Only Legendary and Artifact have suffixes; other rarities get an empty string from
     /// GetRandomKeyedString. Entries starting with ", " are meant to follow the name without a
     /// space.
     /// </summary>
@@ -84,7 +84,7 @@ public static class EquipmentFactory
                     "of the virtuous", "of virtue"}
             },
             {
-                Rarity.Mythic, new List<string> {"of Ae'rok", "of Fallen kings", "of Vigilance", "of the Unmaker", ", destroyer of worlds",
+                Rarity.Artifact, new List<string> {"of Ae'rok", "of Fallen kings", "of Vigilance", "of the Unmaker", ", destroyer of worlds",
                     ", the elements of death", "of the lone champion", "of the grand marshal", "of the high warlord", "of the vanquished god",
                     ", the wanderer's companion", ", harvester of souls", ", Legacy of the firebourne", ", Nightmare of ages",
                     ", of the ancient kings", "of the shattered soul", "of Pride's fall", ", guardian of Ae'rok", ", strength of the faithful",

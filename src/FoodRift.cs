@@ -55,7 +55,7 @@ public class FoodRift : MonoBehaviour
         if (HasHealth && GameLayer.Ability.Contains(collision.gameObject))
         {
             AbilityObjectCollider abilityObject = collision.gameObject.GetComponent<AbilityObjectCollider>();
-            if (abilityObject != null && abilityObject.Faction == Faction.Player)
+            if (abilityObject != null && abilityObject.Faction == Faction.Good)
             {
                 ReceiveHit(abilityObject.ObjectValue);
             }

@@ -94,9 +94,3 @@ public class GemCrafter : InteractableWindow<GemCrafterAnvil> {
     }
 
 }
-
-public enum GemCrafterMessage {
-    Default,
-    NotEnoughGems,
-    NoGemSockets
-}

@@ -168,15 +168,13 @@ public class Grid : MonoBehaviour
     /// radius is used as a half-extent: the box spans position plus or minus radius, then cells are
     /// cut to a circle by distance to their centers.
     /// </summary>
-    public void SetBlockType(Vector2 position, float radius, BlockType blockType, BlockType[] ignoredBlockTypes)
+    public void SetBlockType(Vector2 position, float radius, BlockType blockType, params BlockType[] ignoredBlockTypes)
     {
         Vector2 halfRadius = new Vector2(radius, radius);
         Vector2 startPosition = position - halfRadius;
-        Vector2 endPosition = position + halfRadius;
-        // The second argument is passed as a size, so the end index comes from start plus end;
-        // with position (10,10) and radius 2 the box runs from (8,8) to (20,20), wider than the
-        // circle, and the distance test trims it.
-        GridIndices blockIndices = GetBlockIndices(startPosition, endPosition);
+        // The box is 2*radius wide; with position (10,10) and radius 2 it runs from (8,8) to
+        // (12,12), and the distance test trims it to the circle.
+        GridIndices blockIndices = GetBlockIndices(startPosition, halfRadius * 2);
         for (int column = blockIndices.startIndex.column; column <= blockIndices.endIndex.column; column++)
         {
             for (int row = blockIndices.startIndex.row; row <= blockIndices.endIndex.row; row++)
@@ -254,6 +252,12 @@ public class Grid : MonoBehaviour
     {
         SetBlockType(column, row, BlockType.Plant);
         PlantBlock plantBlock = (PlantBlock)GetBlock(column, row);
+        // Simulation may already have broken the new plant (no ground below), leaving the cell
+        // empty; a gem with nothing to attach to below does the same.
+        if (plantBlock == null)
+        {
+            return;
+        }
         // Final-boss elements are swapped for a random element before sprite and effect lookup.
         element = GetBlockElement(element);
         plantBlock.SetType(rarity, element, plantBlockSprites.GetSprite(rarity, element), GetElementEffect(plantBlockImpactEffects, element));
@@ -263,6 +267,10 @@ public class Grid : MonoBehaviour
     {
         SetBlockType(column, row, BlockType.Gem);
         GemBlock gemBlock = (GemBlock)GetBlock(column, row);
+        if (gemBlock == null)
+        {
+            return;
+        }
         element = GetBlockElement(element);
         gemBlock.SetType(element, gemBlockSprites.GetSprite(element), GetElementEffect(gemBlockDestroyEffects, element));
     }
@@ -670,9 +678,14 @@ public class Grid : MonoBehaviour
         BlockType side = GetBlockType(column, row);
         if (side == emptyBlockType)
         {
+            // Simulation is held back until the level is set, so the new block spreads at its
+            // own level rather than at full level.
+            simulate = false;
             SetBlockType(column, row, BlockType.Water);
+            simulate = true;
             WaterBlock water = (WaterBlock)GetBlock(column, row);
             water.SetLevel(currentWaterLevel - 1);
+            StartCoroutine(SimulateNeighbors(column, row));
         }
         else if (side == BlockType.Water)
         {
@@ -681,9 +694,12 @@ public class Grid : MonoBehaviour
             // simulation again and lets the spread continue.
             if (water.CurrentLevel < currentWaterLevel - 1)
             {
+                simulate = false;
                 SetBlockType(column, row, BlockType.Water);
+                simulate = true;
                 water = (WaterBlock)GetBlock(column, row);
                 water.SetLevel(currentWaterLevel - 1);
+                StartCoroutine(SimulateNeighbors(column, row));
             }
         }
     }

@@ -43,9 +43,9 @@ public class Maze : CellGrid
 
     private void Initialize()
     {
-        // In MazeCell mode the grid size is derived from the maze size. Example: cellSize 2,
+        // In MazeCells mode the grid size is derived from the maze size. Example: cellSize 2,
         // wallThickness 1 and 4 maze columns give (2+1)*4+1 = 13 grid columns.
-        if (parameters.generationMode == MazeGenerationMode.MazeCell)
+        if (parameters.generationMode == MazeGenerationMode.MazeCells)
         {
             parameters.columns = MazeToCell(parameters.mazeColumns);
             parameters.rows = MazeToCell(parameters.mazeRows);
@@ -187,7 +187,7 @@ public class Maze : CellGrid
     {
         // In GridCells mode the array keeps the configured size, so leftover columns past the last
         // maze cell stay wall.
-        if (parameters.generationMode == MazeGenerationMode.MazeCell)
+        if (parameters.generationMode == MazeGenerationMode.MazeCells)
         {
             cells = new int[MazeToCell(parameters.mazeColumns), MazeToCell(parameters.mazeRows)];
         }

@@ -16,6 +16,7 @@ public class PlayerDebrisSpawner : PreloadedDebrisSpawner
 
 		foreach(var slot in (PlayerEquipmentSlot[])Enum.GetValues(typeof(PlayerEquipmentSlot)))
 		{
+			bool worn = false;
 			foreach(var eq in equipment)
 			{
 				if (eq != null)
@@ -31,15 +32,17 @@ public class PlayerDebrisSpawner : PreloadedDebrisSpawner
 						}
 
 						equipment.Remove(eq);
+						worn = true;
 						break;
 					}
 				}
-				else
+			}
+			// A slot that no item fills loses its pieces.
+			if (!worn)
+			{
+				foreach (var go in playerEquipment[slot])
 				{
-					foreach (var go in playerEquipment[slot])
-					{
-						Destroy(go.gameObject);
-					}
+					Destroy(go.gameObject);
 				}
 			}
 		}

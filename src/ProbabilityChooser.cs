@@ -49,6 +49,24 @@ public class ProbabilityChooser<ProbT, T> where ProbT : Probability<T>
 		return 0f;
 	}
 
+	/// <summary>
+	/// Each modifier entry's chance becomes the modifier of the entries of the same type; entries
+	/// it does not list keep their weight, and types missing from this list are skipped.
+	/// </summary>
+	public void SetChanceModifiers(ProbabilityChooser<ProbT, T> chanceModifiers)
+	{
+		foreach (ProbT chanceModifier in chanceModifiers.probabilities)
+		{
+			foreach (ProbT probability in probabilities)
+			{
+				if (EqualityComparer<T>.Default.Equals(chanceModifier.type, probability.type))
+				{
+					probability.SetChanceModifier(chanceModifier.chance);
+				}
+			}
+		}
+	}
+
 	public void ResetChanceModifiers()
 	{
 		foreach (ProbT probability in probabilities)

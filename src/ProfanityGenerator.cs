@@ -37,7 +37,6 @@ public static class ProfanityGenerator
     {
       return defaultSymbol;
     }
-    // Random.value can return exactly 1, which would index one past the end.
-    return symbols[(int)(symbols.Length * Random.value)];
+    return symbols[Random.Range(0, symbols.Length)];
   }
 }

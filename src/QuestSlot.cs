@@ -219,8 +219,8 @@ public class QuestSlot : MonoBehaviour
     /// </summary>
     private void SetIcon(Sprite sprite, QuestTier questTier)
     {
-        iconImageTier2.gameObject.SetActive((int)questTier >= (int)QuestTier.Tier2);
-        iconImageTier3.gameObject.SetActive((int)questTier >= (int)QuestTier.Tier3);
+        iconImageTier2.gameObject.SetActive((int)questTier >= (int)QuestTier.tier2);
+        iconImageTier3.gameObject.SetActive((int)questTier >= (int)QuestTier.tier3);
 
         iconImageTier1.sprite = sprite;
         iconImageTier2.sprite = sprite;

@@ -40,7 +40,7 @@ public static class QuestTypeExtensionMethods
     /// </summary>
     private static bool IsEnemyElimation(this QuestType questType)
     {
-        return questType == QuestType.EnemeyElimination 
+        return questType == QuestType.EliminateEnemies 
             || questType == QuestType.EliminateFlyingEnemies 
             || questType == QuestType.EliminateWalkingEnemies
             || questType == QuestType.EliminateMeleeEnemies

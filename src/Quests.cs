@@ -24,6 +24,7 @@ public class Quests : Window
     private QuestTracker questTracker;
     private Transform questSlotsTransform;
     private QuestSlotChangedEventHandler questSlotChanged;
+    private bool questCompleted;
     private int questQueueCount;
 
     protected override void Awake()
@@ -68,9 +69,8 @@ public class Quests : Window
     {
         if (quests.Length > 0)
         {
-            // Copies the template so tier and progress never write back to the shared array;
-            // Random.value can return 1, which would index past the end.
-            var quest = new Quest(quests[(int)(Random.value * quests.Length)]);
+            // Copies the template so tier and progress never write back to the shared array.
+            var quest = new Quest(quests[Random.Range(0, quests.Length)]);
             quest.SetTier(GetQuestTier());
             return quest;
         }
@@ -84,7 +84,7 @@ public class Quests : Window
         var availableTiers = questTierLevels.Where(q => q.level <= player.level).Select(q => q.questTier).ToArray();
         if (availableTiers.Length > 0)
         {
-            return availableTiers[(int)(Random.value * availableTiers.Length)];
+            return availableTiers[Random.Range(0, availableTiers.Length)];
         }
         return EnumHelper.RandomValue<QuestTier>();
     }
@@ -105,6 +105,7 @@ public class Quests : Window
 
     private void QuestCompleted(QuestTier questTier)
     {
+        questCompleted = true;
         TriggerPlayerAnimationWithParticles("QuestComplete", questCompleteParticles);
         player.CompleteQuest(questTier);
     }
@@ -123,7 +124,12 @@ public class Quests : Window
     {
         if (questSlot.Quest == null)
         {
-            TriggerPlayerAnimationWithParticles("QuestAbandon", questAbandonParticles);
+            // A slot emptied by completing its quest has already played the completion.
+            if (!questCompleted)
+            {
+                TriggerPlayerAnimationWithParticles("QuestAbandon", questAbandonParticles);
+            }
+            questCompleted = false;
         }
         else if (questSlot.Quest.Status == QuestStatus.Accepted)
         {

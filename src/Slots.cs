@@ -338,9 +338,7 @@ public class Slots : InteractableWindow<SlotMachine>
         // shuffle the cards to have them spin in a random order
         while (slotIconDeck.Count > 0)
         {
-            // Random.value can return 1, which would give an index equal to Count and go out of
-            // range.
-            int randomIndex = (int)(slotIconDeck.Count * Random.value);
+            int randomIndex = Random.Range(0, slotIconDeck.Count);
             icons.Add(slotIconDeck[randomIndex]);
             slotIconDeck.RemoveAt(randomIndex);
         }

@@ -91,7 +91,7 @@ public class Town : MonoBehaviour
             GenerateDoors();
         }
 
-        player.OnLevelChanged += TODORemoveThis;
+        player.OnLevelChanged(TODORemoveThis);
     }
 
     private void Start()

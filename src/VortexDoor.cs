@@ -103,8 +103,7 @@ public abstract class VortexDoor : Door
 
   protected virtual GameObject GetEffect()
   {
-    // Random.value can return 1, which would index effects.Length; with 4 effects, 0.99 gives
-    // index 3. An empty array throws.
-    return effects[(int)(Random.value * effects.Length)].gameObject;
+    // An empty array throws.
+    return effects[Random.Range(0, effects.Length)].gameObject;
   }
 }

@@ -13,14 +13,14 @@ using static EquipmentFactory;
 public static class WeaponFactory
 {
     /// <summary>
-    /// Attack styles a slot may roll. TwoHand only offers None, which is the only style that maps
+    /// Attack styles a slot may roll. OffHand only offers None, which is the only style that maps
     /// to Orb and Shield below.
     /// </summary>
     static Dictionary<EquipmentSlot, List<WeaponAttackType>> equipmentSlotWeaponAttackTypes = new Dictionary<EquipmentSlot, List<WeaponAttackType>>()
     {
         { EquipmentSlot.MainHand, new List<WeaponAttackType>(){WeaponAttackType.Melee, WeaponAttackType.Ranged} },
         { EquipmentSlot.OneHand, new List<WeaponAttackType>(){WeaponAttackType.Melee, WeaponAttackType.Ranged} },
-        { EquipmentSlot.TwoHand, new List<WeaponAttackType>(){WeaponAttackType.None} }
+        { EquipmentSlot.OffHand, new List<WeaponAttackType>(){WeaponAttackType.None} }
     };
 
     /// <summary>
@@ -31,7 +31,7 @@ public static class WeaponFactory
     {
         { EquipmentSlot.MainHand, new List<WeaponType>(){WeaponType.Axe, WeaponType.Mace, WeaponType.Staff, WeaponType.Sword} },
         { EquipmentSlot.OneHand, new List<WeaponType>(){WeaponType.Axe, WeaponType.Mace, WeaponType.Sword, WeaponType.Dagger, WeaponType.Sceptre, WeaponType.Wand} },
-        { EquipmentSlot.TwoHand, new List<WeaponType>(){WeaponType.Orb, WeaponType.Shield} }
+        { EquipmentSlot.OffHand, new List<WeaponType>(){WeaponType.Orb, WeaponType.Shield} }
     };
 
     /// <summary>
@@ -252,7 +252,7 @@ public static class WeaponFactory
                 }
             }
         },
-        { EquipmentSlot.TwoHand, new Dictionary<WeaponType, List<string>>()
+        { EquipmentSlot.OffHand, new Dictionary<WeaponType, List<string>>()
             {
                 {
                     WeaponType.Shield,
@@ -426,9 +426,9 @@ public static class WeaponFactory
         string weaponTypeName = GetRandomWeaponTypeName(equipmentSlot, weaponType, random);
         string suffix = GetRandomKeyedString(raritySuffixes, rarity, random);
 
-        // Trim removes the outer spaces when the prefix or suffix is empty; a space inside the
-        // name is kept.
-        return (prefix + " " + weaponTypeName + " " + suffix).Trim();
+        // Trim removes the outer spaces when the prefix or suffix is empty; a suffix starting with
+        // a comma joins the name.
+        return (prefix + " " + weaponTypeName + " " + suffix).Replace(" ,", ",").Trim();
     }
 
     private static string GetRandomWeaponTypeName(EquipmentSlot equipmentSlot, WeaponType weaponType, System.Random random)
@@ -445,7 +445,7 @@ public static class WeaponFactory
     private static WeaponSpeed GetWeaponSpeed(EquipmentSlot equipmentSlot, WeaponType weaponType)
     {
         // Only OneHand weapons vary in speed: Dagger and Wand are Fast, the rest Average. MainHand
-        // is always Slow and TwoHand gets None.
+        // is always Slow and OffHand gets None.
         if (equipmentSlot == EquipmentSlot.OneHand)
         {
             if (weaponType == WeaponType.Dagger || weaponType == WeaponType.Wand)

@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The scenes the host can load, by name: each builds its objects from the game's own components, as the engine would
+/// load them from scene files (which are not part of the project).
+/// </summary>
+public static class Scenes
+{
+    public const string Title = "Title";
+    public const string MainMenu = "MainMenu";
+    public const string Game = "Game";
+
+    /// <summary>
+    /// The builders of every scene, registered with the stand-in's scene manager.
+    /// </summary>
+    public static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
+    {
+        { Title, TitleScene.Build },
+        { MainMenu, MainMenuScene.Build }
+    };
+
+    public static void RegisterAll()
+    {
+        foreach (var scene in Builders)
+            SceneManager.Register(scene.Key, scene.Value);
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Sounds only the player makes.
+/// </summary>
+[System.Serializable]
+public class PlayerSounds
+{
+    public AudioClip levelUp;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Slot restricted to equipment, for the transmuter.
+/// </summary>
+public class TransmuterEquipmentSlot : ItemSlot<Equipment> {
+
+}

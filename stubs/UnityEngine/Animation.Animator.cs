@@ -1,0 +1,152 @@
+// Stand-in for the Unity engine, written for this project; not the engine.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// The state of an animator layer. The stand-in plays no animations, so the state matches no
+    /// name or tag and has no length.
+    /// </summary>
+    public struct AnimatorStateInfo
+    {
+        public float length
+        {
+            get { return 0f; }
+        }
+
+        public float normalizedTime
+        {
+            get { return 0f; }
+        }
+
+        public bool IsName(string name)
+        {
+            return false;
+        }
+
+        public bool IsTag(string tag)
+        {
+            return false;
+        }
+    }
+
+    /// <summary>
+    /// Keeps bool, float, int and trigger parameters as they are set; no states, transitions,
+    /// clips or animation events. A trigger stays set until ResetTrigger, as nothing consumes it.
+    /// Parameters are runtime state: an Instantiate copy starts with none.
+    /// </summary>
+    public class Animator : Behaviour
+    {
+        [SerializeField] private bool m_KeepAnimatorControllerStateOnDisable;
+
+        [NonSerialized] private Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        [NonSerialized] private Dictionary<string, float> floats = new Dictionary<string, float>();
+        [NonSerialized] private Dictionary<string, int> ints = new Dictionary<string, int>();
+        [NonSerialized] private HashSet<string> triggersSet = new HashSet<string>();
+        [NonSerialized] private Dictionary<string, int> triggerCounts = new Dictionary<string, int>();
+        [NonSerialized] private Dictionary<string, int> layerIndices = new Dictionary<string, int> { { "Base Layer", 0 } };
+        [NonSerialized] private float playbackSpeed = 1f;
+
+        public float speed
+        {
+            get { return playbackSpeed; }
+            set { playbackSpeed = value; }
+        }
+
+        public bool keepAnimatorControllerStateOnDisable
+        {
+            get { return m_KeepAnimatorControllerStateOnDisable; }
+            set { m_KeepAnimatorControllerStateOnDisable = value; }
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
+        }
+
+        /// <summary>The bool last set; for a trigger name, whether the trigger is set.</summary>
+        public bool GetBool(string name)
+        {
+            bool value;
+            if (bools.TryGetValue(name, out value))
+            {
+                return value;
+            }
+            return triggersSet.Contains(name);
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            floats[name] = value;
+        }
+
+        public void SetFloat(string name, float value, float dampTime, float deltaTime)
+        {
+            floats[name] = value;
+        }
+
+        public float GetFloat(string name)
+        {
+            float value;
+            return floats.TryGetValue(name, out value) ? value : 0f;
+        }
+
+        public void SetInteger(string name, int value)
+        {
+            ints[name] = value;
+        }
+
+        public int GetInteger(string name)
+        {
+            int value;
+            return ints.TryGetValue(name, out value) ? value : 0;
+        }
+
+        public void SetTrigger(string name)
+        {
+            triggersSet.Add(name);
+            int count;
+            triggerCounts.TryGetValue(name, out count);
+            triggerCounts[name] = count + 1;
+        }
+
+        public void ResetTrigger(string name)
+        {
+            triggersSet.Remove(name);
+        }
+
+        // Stand-in only: how many times SetTrigger(name) was called, so tests can see an animation was asked for.
+        public int GetTriggerCount(string name)
+        {
+            int count;
+            return triggerCounts.TryGetValue(name, out count) ? count : 0;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo();
+        }
+
+        /// <summary>Index of a layer by name: "Base Layer" is 0, other names get the next free index.</summary>
+        public int GetLayerIndex(string layerName)
+        {
+            int index;
+            if (!layerIndices.TryGetValue(layerName, out index))
+            {
+                index = layerIndices.Count;
+                layerIndices[layerName] = index;
+            }
+            return index;
+        }
+
+        /// <summary>Returns the animator to its default state: parameters are cleared.</summary>
+        public void Rebind()
+        {
+            bools.Clear();
+            floats.Clear();
+            ints.Clear();
+            triggersSet.Clear();
+        }
+    }
+}

@@ -1,0 +1,173 @@
+// Stand-in for the Unity engine, written for this project; not the engine.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    /// <summary>
+    /// Delivers an event to the handler components of a GameObject, as the input module would.
+    /// </summary>
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+
+        private static readonly EventFunction<IPointerEnterHandler> s_PointerEnterHandler =
+            (handler, data) => handler.OnPointerEnter(ValidateEventData<PointerEventData>(data));
+        private static readonly EventFunction<IPointerExitHandler> s_PointerExitHandler =
+            (handler, data) => handler.OnPointerExit(ValidateEventData<PointerEventData>(data));
+        private static readonly EventFunction<IPointerDownHandler> s_PointerDownHandler =
+            (handler, data) => handler.OnPointerDown(ValidateEventData<PointerEventData>(data));
+        private static readonly EventFunction<IPointerUpHandler> s_PointerUpHandler =
+            (handler, data) => handler.OnPointerUp(ValidateEventData<PointerEventData>(data));
+        private static readonly EventFunction<IPointerClickHandler> s_PointerClickHandler =
+            (handler, data) => handler.OnPointerClick(ValidateEventData<PointerEventData>(data));
+        private static readonly EventFunction<IBeginDragHandler> s_BeginDragHandler =
+            (handler, data) => handler.OnBeginDrag(ValidateEventData<PointerEventData>(data));
+        private static readonly EventFunction<IDragHandler> s_DragHandler =
+            (handler, data) => handler.OnDrag(ValidateEventData<PointerEventData>(data));
+        private static readonly EventFunction<IEndDragHandler> s_EndDragHandler =
+            (handler, data) => handler.OnEndDrag(ValidateEventData<PointerEventData>(data));
+        private static readonly EventFunction<IDropHandler> s_DropHandler =
+            (handler, data) => handler.OnDrop(ValidateEventData<PointerEventData>(data));
+
+        public static EventFunction<IPointerEnterHandler> pointerEnterHandler
+        {
+            get { return s_PointerEnterHandler; }
+        }
+
+        public static EventFunction<IPointerExitHandler> pointerExitHandler
+        {
+            get { return s_PointerExitHandler; }
+        }
+
+        public static EventFunction<IPointerDownHandler> pointerDownHandler
+        {
+            get { return s_PointerDownHandler; }
+        }
+
+        public static EventFunction<IPointerUpHandler> pointerUpHandler
+        {
+            get { return s_PointerUpHandler; }
+        }
+
+        public static EventFunction<IPointerClickHandler> pointerClickHandler
+        {
+            get { return s_PointerClickHandler; }
+        }
+
+        public static EventFunction<IBeginDragHandler> beginDragHandler
+        {
+            get { return s_BeginDragHandler; }
+        }
+
+        public static EventFunction<IDragHandler> dragHandler
+        {
+            get { return s_DragHandler; }
+        }
+
+        public static EventFunction<IEndDragHandler> endDragHandler
+        {
+            get { return s_EndDragHandler; }
+        }
+
+        public static EventFunction<IDropHandler> dropHandler
+        {
+            get { return s_DropHandler; }
+        }
+
+        public static T ValidateEventData<T>(BaseEventData data) where T : class
+        {
+            T result = data as T;
+            if (result == null)
+            {
+                throw new ArgumentException(string.Format("Invalid type: {0} passed to event expecting {1}",
+                    data == null ? "null" : data.GetType().Name, typeof(T).Name));
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Calls the functor on every component of the target that implements T (Behaviours only
+        /// when active and enabled). Nothing happens on an inactive target. Returns whether any
+        /// component handled the event. An exception thrown by a handler is logged (Debug.LogException)
+        /// and the other handlers still run.
+        /// </summary>
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor)
+            where T : IEventSystemHandler
+        {
+            List<T> handlers = GetHandlers<T>(target);
+            foreach (T handler in handlers)
+            {
+                try
+                {
+                    functor(handler, eventData);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+            return handlers.Count > 0;
+        }
+
+        /// <summary>
+        /// Executes on the first object from root upwards that can handle the event, and returns it
+        /// (null if none).
+        /// </summary>
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction)
+            where T : IEventSystemHandler
+        {
+            GameObject handlerObject = GetEventHandler<T>(root);
+            if (handlerObject != null)
+            {
+                Execute(handlerObject, eventData, callbackFunction);
+            }
+            return handlerObject;
+        }
+
+        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler
+        {
+            return GetHandlers<T>(go).Count > 0;
+        }
+
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            if (root == null)
+            {
+                return null;
+            }
+            Transform t = root.transform;
+            while (t != null)
+            {
+                if (CanHandleEvent<T>(t.gameObject))
+                {
+                    return t.gameObject;
+                }
+                t = t.parent;
+            }
+            return null;
+        }
+
+        private static List<T> GetHandlers<T>(GameObject target) where T : IEventSystemHandler
+        {
+            List<T> handlers = new List<T>();
+            if (target == null || !target.activeInHierarchy)
+            {
+                return handlers;
+            }
+            foreach (Component component in target.GetComponents<Component>())
+            {
+                if (component == null || !(component is T))
+                {
+                    continue;
+                }
+                if (component is Behaviour behaviour && !behaviour.isActiveAndEnabled)
+                {
+                    continue;
+                }
+                handlers.Add((T)(object)component);
+            }
+            return handlers;
+        }
+    }
+}
