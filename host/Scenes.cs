@@ -11,6 +11,9 @@ public static class Scenes
     public const string Title = "Title";
     public const string MainMenu = "MainMenu";
     public const string Game = "Game";
+    public const string Town = "Town";
+    public const string Dungeon = "Dungeon";
+    public const string Arena = "Arena";
 
     /// <summary>
     /// The builders of every scene, registered with the stand-in's scene manager.
@@ -18,7 +21,11 @@ public static class Scenes
     public static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
     {
         { Title, TitleScene.Build },
-        { MainMenu, MainMenuScene.Build }
+        { MainMenu, MainMenuScene.Build },
+        { Game, GameScene.Build },
+        { Town, TownScene.Build },
+        { Dungeon, DungeonScene.Build },
+        { Arena, ArenaScene.Build }
     };
 
     public static void RegisterAll()

@@ -169,14 +169,14 @@ public class CharacterMovement
         {
             // Swimming bypasses the ground requirement and the air-jump limit, except at the water
             // surface. Air jumps stop once AirJumpCount reaches airJumps. Hanging, sliding and
-            // climbing always block jumping.
+            // climbing always allow the jump off the ledge, wall or ladder that TryJump handles.
             return jumpCooldown.IsComplete &&
                    !dashing &&
                    !slamming &&
+                   ((hanging || sliding || climbing) ||
                    !(groundRequiredForJump && !onGround && !swimming) &&
                    !(!onGround && !swimming && AirJumpCount >= airJumps) &&
-                   !(swimming && atWaterSurface) &&
-                   !(hanging || sliding || climbing);
+                   !(swimming && atWaterSurface));
         }
     }
 

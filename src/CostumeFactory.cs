@@ -89,10 +89,8 @@ public static class CostumeFactory
 	{
 		if (MemoryCard.LoadedCharacter != null)
 		{
-			if (costumes == null)
-			{
-				LoadCostumes();
-			}
+			// Rebuilt for every loaded character, so the unlocks of one played before are not kept.
+			LoadCostumes();
 			foreach (KeyValuePair<EquipmentSlot, CostumeSaveData[]> costumeUnlock in MemoryCard.LoadedCharacter.costumeUnlocks)
 			{
 				if (!costumes.ContainsKey(costumeUnlock.Key))

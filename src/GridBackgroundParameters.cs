@@ -30,8 +30,7 @@ public class GridBackgroundParameters
             {
                 if (elementColors.colors.Length > 0)
                 {
-                    // Random.value can be 1, which would make this index equal the length.
-                    return elementColors.colors[(int)(Random.value * elementColors.colors.Length)];
+                    return elementColors.colors[Random.Range(0, elementColors.colors.Length)];
                 }
             }
         }

@@ -99,7 +99,7 @@ public class GridForeground : MonoBehaviour
             {
                 if (elementColors.colors.Length > 0)
                 {
-                    return elementColors.colors[(int)(Random.value * elementColors.colors.Length)];
+                    return elementColors.colors[Random.Range(0, elementColors.colors.Length)];
                 }
             }
         }

@@ -238,10 +238,11 @@ namespace UnityEngine.SceneManagement
                 return;
             foreach (GameObject root in scene.GetRootGameObjects())
                 StandIn.DestroyNow(root);
+            // Raised while the scene still has its name.
+            sceneUnloaded?.Invoke(scene);
             loaded.Remove(scene.handle);
             if (activeHandle == scene.handle)
                 activeHandle = loaded.Keys.FirstOrDefault();
-            sceneUnloaded?.Invoke(scene);
         }
 
         internal static void ResetStandIn()

@@ -52,7 +52,7 @@ namespace UnityEngine
     /// A .png file loads as a Sprite (or its Texture2D) of the image's size, read from the PNG
     /// header; the pixels are not decoded. Any other file loads as a TextAsset. A request for a
     /// type the file cannot give returns null (or leaves it out of LoadAll). Loaded assets are
-    /// cached, so the same path gives the same object until the stand-in is reset.
+    /// cached by file, so the same file gives the same object for the whole run, as the engine's assets do.
     /// </summary>
     public static class Resources
     {
@@ -107,7 +107,6 @@ namespace UnityEngine
 
         internal static void ResetStandIn()
         {
-            cache.Clear();
             folder = DefaultFolder();
         }
 
