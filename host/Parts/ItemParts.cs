@@ -333,7 +333,7 @@ public static class ItemParts
             notice.Image("ItemIcon/Image");
             notice.At<Text>("TextBack/TextFront");
             notice.At<Text>("TextBack");
-            notice.Add<Animator>();
+            notice.Add<Animator>(a => a.AddEvent("FadeAway", "Destroy", 0.5f));
             notice.Add<ItemCollectionNotification>(n =>
             {
                 n.itemCollectionSubNotification = Make.UiPrefab("ItemCollectionSubNotification", sub =>

@@ -308,7 +308,7 @@ public static class PlayerParts
             go.At<TextMesh>("TextShadow/TextColor");
             go.At<SpriteRenderer>("TextShadow/BackgroundGlow");
             go.Add<Rigidbody2D>(r => r.gravityScale = 0);
-            go.Add<Animator>();
+            go.Add<Animator>(a => a.AddEvent(null, "Destroy", 1));       // the text's clip ends it
             go.Add<CombatTextObject>(t => t.startVelocity = Range(-20, 20));
         });
     }
@@ -436,7 +436,7 @@ public static class PlayerParts
         return Make.Prefab<Powerup>(name, go =>
         {
             go.At<SpriteRenderer>("Icon");
-            go.Add<Animator>();
+            go.Add<Animator>(a => a.AddEvent("Collect", "Destroy", 0.5f));
             go.Add<CircleCollider2D>(c => { c.radius = 0.5f; c.isTrigger = true; });
             go.Add<Powerup>(p => { p.element = element; p.abilityEffect = effect; p.collectSound = Make.Clip(name + "Collect"); });
         });

@@ -32,13 +32,28 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Keeps bool, float, int and trigger parameters as they are set; no states, transitions,
-    /// clips or animation events. A trigger stays set until ResetTrigger, as nothing consumes it.
-    /// Parameters are runtime state: an Instantiate copy starts with none.
+    /// Keeps bool, float, int and trigger parameters as they are set; no states, transitions or
+    /// clips. A trigger stays set until ResetTrigger, as nothing consumes it. Parameters are
+    /// runtime state: an Instantiate copy starts with none.
+    /// Animation events are clip data (an Instantiate copy keeps them): each follows a trigger, or
+    /// the state that plays at once, and calls its function by name on the object once its time
+    /// has passed; setting another trigger leaves that state, so its pending events never fire.
     /// </summary>
     public class Animator : Behaviour
     {
+        [Serializable]
+        class ClipEvent
+        {
+            public string trigger;
+            public string function;
+            public float time;
+        }
+
         [SerializeField] private bool m_KeepAnimatorControllerStateOnDisable;
+        [SerializeField] private List<ClipEvent> clipEvents = new List<ClipEvent>();
+
+        [NonSerialized] private List<(ClipEvent clipEvent, float start)> pendingEvents = new List<(ClipEvent, float)>();
+        [NonSerialized] private bool entered;
 
         [NonSerialized] private Dictionary<string, bool> bools = new Dictionary<string, bool>();
         [NonSerialized] private Dictionary<string, float> floats = new Dictionary<string, float>();
@@ -109,6 +124,35 @@ namespace UnityEngine
             int count;
             triggerCounts.TryGetValue(name, out count);
             triggerCounts[name] = count + 1;
+            Play(name);
+        }
+
+        // Stand-in only: an animation event of the clip that follows trigger (null: the state that plays at
+        // once), calling function by name time seconds after it starts.
+        public void AddEvent(string trigger, string function, float time)
+        {
+            clipEvents.Add(new ClipEvent { trigger = trigger ?? "", function = function, time = time });
+        }
+
+        void Play(string trigger)
+        {
+            entered = true;
+            pendingEvents.Clear();
+            foreach (ClipEvent clipEvent in clipEvents)
+                if (clipEvent.trigger == trigger)
+                    pendingEvents.Add((clipEvent, Time.time));
+        }
+
+        /// <summary>
+        /// Called by the stand-in's loop after Update: fires the events whose time has passed.
+        /// </summary>
+        internal void FireEvents()
+        {
+            if (!entered)
+                Play("");
+            foreach (var pending in pendingEvents.ToArray())
+                if (Time.time - pending.start >= pending.clipEvent.time && pendingEvents.Remove(pending))
+                    SendMessage(pending.clipEvent.function);
         }
 
         public void ResetTrigger(string name)

@@ -72,6 +72,9 @@ namespace UnityEngine
             }
 
             CallOnAll("Update");
+            foreach (Component c in components.ToArray())
+                if (c is Animator animator && c.awoken && !c.destroyed && animator.isActiveAndEnabled)
+                    animator.FireEvents();
             TickCoroutines();
             CallOnAll("LateUpdate");
             EndOfFrame();

@@ -212,9 +212,9 @@ public class CombatTests : GameTest
         Hit(player, punch);
         Assert.Equal(43, player.currentHealth);
 
-        StandIn.Run(5f);                                             // combat ends 3 s after the last hit
-        Assert.InRange(player.currentHealth, 44, 46);
-        Assert.Equal(new[] { "!", "8", "16", "+1", "(5)", "4", "+20", "Dodge", "-!-" }, CombatTexts());
+        Assert.Equal(new[] { "!", "8", "16", "+1", "(5)", "4", "+20", "Dodge", "-!-" }, CombatTexts(5f));
+        Assert.InRange(player.currentHealth, 44, 46);               // combat ends 3 s after the last hit
+        Assert.Empty(Object.FindObjectsOfType<CombatTextObject>());   // each text's clip ends it
         Assert.Empty(StandIn.Errors.Skip(errors));
     }
 
@@ -252,13 +252,12 @@ public class CombatTests : GameTest
         Assert.Equal(6, icons.childCount);
         Assert.Equal(50, player.currentHealth);
 
-        StandIn.Run(2.5f);
+        Assert.Equal(new[] { "!", "1", "1", "2", "2" }, CombatTexts(2.5f));
         Assert.Equal(44, player.currentHealth);                     // 4 ticks of 2, halved by armor for the first second
         Assert.False(player.effects.Stunned || player.effects.Silenced);
         Assert.Equal(1f, player.effects.MovementSpeedModifier);
         Assert.Equal(0, icons.childCount);
         Assert.Empty(player.effects.abilityEffects);
-        Assert.Equal(new[] { "!", "1", "1", "2", "2" }, CombatTexts());
         Assert.Empty(StandIn.Errors.Skip(errors));
     }
 
@@ -444,6 +443,8 @@ public class CombatTests : GameTest
         Assert.True(swipe.InstantKill);
         Touch(swipe, "OnTriggerEnter2D", enemy.GetComponent<CircleCollider2D>());
         Assert.False(enemy.Alive);
+        StandIn.Run(0.5f);
+        Assert.Empty(Object.FindObjectsOfType<Powerup>());              // the Collect clip ends each
         Assert.Empty(StandIn.Errors.Skip(errors));
     }
 
@@ -596,12 +597,18 @@ public class CombatTests : GameTest
     }
 
     /// <summary>
-    /// The texts the character's combat text spawner has shown, in order.
+    /// Runs the given seconds and returns the texts the combat text spawners have shown, those still there included, in order.
     /// </summary>
-    static string[] CombatTexts()
+    static string[] CombatTexts(float seconds)
     {
-        return Object.FindObjectsOfType<CombatTextObject>()
-            .Select(t => t.transform.Find("TextShadow/TextColor").GetComponent<TextMesh>().text)
-            .ToArray();
+        var seen = new System.Collections.Generic.Dictionary<CombatTextObject, string>();
+        for (float t = 0; t <= seconds; t += 0.02f)
+        {
+            foreach (CombatTextObject text in Object.FindObjectsOfType<CombatTextObject>().Where(c => !seen.ContainsKey(c)))
+                seen[text] = text.transform.Find("TextShadow/TextColor").GetComponent<TextMesh>().text;
+            if (t < seconds)
+                StandIn.Frame();
+        }
+        return seen.Values.ToArray();
     }
 }

@@ -303,6 +303,15 @@ public class ItemsTests : GameTest
         Assert.Equal(3, notices.Length);
         Assert.Equal("+5", Text(notices[0], "TextBack"));
         Assert.Equal("+7", Text(notices[1], "TextBack"));
+
+        // A notice fades away after its display time; the next pickup of the kind starts a fresh one.
+        StandIn.Run(2.5f);
+        Assert.Empty(Find<ItemCollection>().GetComponentsInChildren<ItemCollectionNotification>());
+        ItemObject last = spawner.InstantiateItemObject(NewGems(2), player.transform.position);
+        StandIn.Run(0.6f);
+        Touch(last, "OnTriggerStay2D", collector);
+        StandIn.Frame();
+        Assert.Equal("+2", Text(Find<ItemCollection>().GetComponentInChildren<ItemCollectionNotification>(), "TextBack"));
         Assert.Empty(StandIn.Errors);
     }
 
