@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -28,9 +29,13 @@ public static class Scenes
         { Arena, ArenaScene.Build }
     };
 
+    /// <summary>
+    /// Registers every scene, and sets the project setting their colliders rest on: Physics 2D queries skip triggers.
+    /// </summary>
     public static void RegisterAll()
     {
         foreach (var scene in Builders)
             SceneManager.Register(scene.Key, scene.Value);
+        Physics2D.queriesHitTriggers = false;
     }
 }

@@ -40,7 +40,7 @@ public static class PlayerParts
                 foreach (PlayerEquipmentSlot slot in Enum.GetValues(typeof(PlayerEquipmentSlot)))
                     foreach (string side in slot.IsMirroredSlot() ? new[] { "Left", "Right" } : new[] { "" })
                         go.At<SpriteRenderer>("Equipment" + slot + side).gameObject.Add<BoxCollider2D>();
-                go.Add<PlayerDebrisSpawner>(d => { d.debrisDuration = 2; d.debrisForce = new Vector2(0, 100); });
+                go.Add<PlayerDebrisSpawner>(d => { d.debrisDuration = 2; d.debrisMass = 0.25f; d.debrisForce = new Vector2(0, 100); });
             });
         });
         player.Add<Wardrobe>(w => w.weaponEffectShapes = new WeaponEffectShape[0]);

@@ -165,7 +165,7 @@ public static class TownWindows
         return Make.UiPrefab(name, slot =>
         {
             slot.SlotParts();
-            slot.Image("RarityHighlight");
+            slot.Image("RarityHighlight").gameObject.Inactive();                 // an empty slot shows no tint
             slot.Add<BankSlot>(s => { s.canPick = canPick; s.canPlace = true; s.canStack = true; });
         }).GetComponent<BankSlot>();
     }

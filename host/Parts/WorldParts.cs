@@ -52,8 +52,8 @@ public static class WorldParts
     }
 
     /// <summary>
-    /// The debug grid editor window (closed): a click on empty canvas places the chosen block at the mouse, Dash
-    /// removes one, S saves the zone's grid.
+    /// The debug grid editor window (closed), opened and closed by its HUD button or the "GridEditor" input: a click
+    /// on empty canvas places the chosen block at the mouse, Dash removes one, S saves the zone's grid.
     /// </summary>
     public static GridEditor GridEditor(GameObject ui)
     {
@@ -62,11 +62,17 @@ public static class WorldParts
         panel.At<Dropdown>("BlockTypePanel/BlockTypeDropdown");
         panel.At<Dropdown>("MaterialRarityPanel/MaterialRarityDropdown");
         panel.At<Dropdown>("PlantElementPanel/PlantElementDropdown");
-        return editor.Add<GridEditor>(e =>
+        GridEditor gridEditor = editor.Add<GridEditor>(e =>
         {
             e.openSounds = Ui.Sounds("GridEditorOpen");
             e.closeSounds = Ui.Sounds("GridEditorClose");
         });
+
+        GameObject toggle = ui.Child("GridEditorButton");
+        toggle.Button("Button");
+        toggle.Add<Animator>();
+        toggle.Add<WindowToggleButton>(t => { t.window = gridEditor; t.inputName = "GridEditor"; });
+        return gridEditor;
     }
 
     /// <summary>

@@ -78,6 +78,11 @@ public static class ZoneParts
         EnemyDescriptor descriptor = new EnemyDescriptor
         {
             archtype = archtype,
+            health = EnemyArchtypeValue.average,
+            damageDealt = EnemyArchtypeValue.average,
+            damageRecieved = EnemyArchtypeValue.average,
+            abilitySpeed = EnemyArchtypeValue.average,
+            movementSpeed = EnemyArchtypeValue.average,
             movementType = movement,
             abilityType = attack,
             abilities = new Ability[0],
@@ -114,7 +119,7 @@ public static class ZoneParts
             piece.Add<SpriteRenderer>(r => r.sprite = Make.Sprite(name));
             piece.Add<BoxCollider2D>();
             piece.Add<Rigidbody2D>();
-            go.Add<DebrisSpawner>(d => { d.debrisDuration = 1; d.debrisForce = new Vector2(0, 100); });
+            go.Add<DebrisSpawner>(d => { d.debrisDuration = 1; d.debrisMass = 0.25f; d.debrisForce = new Vector2(0, 100); });
         });
     }
 

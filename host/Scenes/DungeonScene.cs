@@ -328,7 +328,7 @@ public static class DungeonScene
         {
             s.seed = "Powerups";
             s.powerups = Array.ConvertAll(Elements, e => PlayerParts.Powerup(e + "Powerup", e,
-                PlayerParts.Effect<AbilityEffect>(e + "Power", AbilityEffectType.DamageDealt, 0.25f, 10, x => x.abilityBehavior = AbilityBehavior.Beneficial)));
+                PlayerParts.Effect<AbilityEffect>(e + "Power", AbilityEffectType.DamageDealt, 1.25f, 10, x => x.abilityBehavior = AbilityBehavior.Beneficial)));
             s.elementChooser = new ElementProbabilityChooser
             {
                 probabilities = new List<ElementProbability>(Array.ConvertAll(ElementExtensionMethods.standardElements, e => new ElementProbability { type = e, chance = 1 })),

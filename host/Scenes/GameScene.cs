@@ -16,8 +16,10 @@ public static class GameScene
         GameObject ui = Make.UiRoot("Canvas");
         CoreParts.Build(ui);
         PlayerParts.Build(ui);
-        ItemParts.Build(ui);
+        // The grid editor's toggle button shares the inventory's tutorial type (the enum's first); it comes first, so
+        // the tutorial, which keeps the last button of its type it finds, reveals the inventory's.
         WorldParts.Build(ui);
+        ItemParts.Build(ui);
         ZoneParts.Build(ui);
         TownWindows.Build(ui);
         TownScene.BuildWindows(ui);

@@ -137,17 +137,17 @@ public class CombatTests : GameTest
         PlayerEquipment equipment = Find<PlayerEquipment>();
         Place(player, 30, 4, 0);
 
-        Assert.Equal(new[] { "Swipe 1", "Swipe 1" }, Attacks(player, 0.9f));         // bare hands: a punch each
+        Assert.Equal(new[] { "Swipe 1 ahead", "Swipe 1 ahead" }, Attacks(player, 0.9f));   // bare hands: a punch each
 
         equipment.SetItems(Hands(Weapon(EquipmentSlot.OneHand, WeaponType.Sword, WeaponSpeed.Fast, WeaponAttackType.Melee, 5),
             Weapon(EquipmentSlot.OneHand, WeaponType.Wand, WeaponSpeed.Fast, WeaponAttackType.Ranged, 3)));
         StandIn.Run(1f);
-        Assert.Equal(new[] { "Swipe 6", "Bolt 4 right" }, Attacks(player, 0.9f));          // main hand, then off hand
+        Assert.Equal(new[] { "Swipe 6 ahead", "Bolt 4 ahead right" }, Attacks(player, 0.9f));   // main hand, then off hand
         Assert.Equal(2, animator.GetTriggerCount("AttackOffHand"));
 
         equipment.SetItems(Hands(Weapon(EquipmentSlot.MainHand, WeaponType.Axe, WeaponSpeed.Slow, WeaponAttackType.Melee, 20), null));
         StandIn.Run(1f);
-        Assert.Equal(new[] { "Swipe 22" }, Attacks(player, 0.9f));                   // a two-hander alone
+        Assert.Equal(new[] { "Swipe 22 ahead" }, Attacks(player, 0.9f));             // a two-hander alone
         Assert.Equal(1, animator.GetTriggerCount("AttackTwoHand"));
         Assert.Empty(StandIn.Errors.Skip(errors));
     }
@@ -330,6 +330,9 @@ public class CombatTests : GameTest
         spawner.Spawn(7, spot + new Vector2(7, 0), EnemyClass.Regular);
         Enemy enemy = spawner.GetComponentsInChildren<Enemy>().Single(e => e.Alive);
         Assert.Equal(7, enemy.level);
+        Assert.Equal(0.5f, enemy.combat.basicAbilityCooldown.duration);   // no archetype here names the ability speed
+        Assert.Equal(enemy.archtype == EnemyArchtype.SlowArmored ? 0.5f : enemy.archtype == EnemyArchtype.SquishyFast ? 1.5f : 1f,
+            enemy.movement.SpeedScalar);
         Assert.DoesNotContain(enemy.archtype, new[] { EnemyArchtype.MeleeWalker, EnemyArchtype.MeleeFlyer, EnemyArchtype.ProjectileWalker, EnemyArchtype.ProjectileFlyer });
         Stand(enemy, spot.x + 7, spot.y);
 
@@ -477,7 +480,8 @@ public class CombatTests : GameTest
 
     /// <summary>
     /// Aims to the right, holds the attack pointer down on the empty canvas for the given seconds and returns the ability objects the
-    /// player spawned meanwhile, as "name value" (and "right" for a projectile flying right), in order.
+    /// player spawned meanwhile, as "name value" (and "ahead" when seen away from the player's centre, "right" for a projectile flying right),
+    /// in order.
     /// </summary>
     static string[] Attacks(Player player, float seconds)
     {
@@ -491,7 +495,8 @@ public class CombatTests : GameTest
         {
             StandIn.Frame();
             foreach (AbilityObject a in Object.FindObjectsOfType<AbilityObject>().Where(a => !seen.ContainsKey(a)))
-                seen[a] = a.name.Replace("(Clone)", "") + " " + a.Value + (a.GetComponent<Rigidbody2D>()?.velocity.x > 10 ? " right" : "");
+                seen[a] = a.name.Replace("(Clone)", "") + " " + a.Value + (Vector2.Distance(a.transform.position, player.transform.position) > 0.5f ? " ahead" : "")
+                    + (a.GetComponent<Rigidbody2D>()?.velocity.x > 10 ? " right" : "");
         }
         Input.SetButton("Attack", false);
         StandIn.Frame();

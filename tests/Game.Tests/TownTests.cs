@@ -101,6 +101,8 @@ public class TownTests : GameTest
         Assert.Equal(3, Find<Inventory>().GetItems()[1].stackCount);
         Bag(1).Click();
         bank.GetComponentsInChildren<BankSlot>()[2].Click();
+        BankSlot[] tinted = bank.GetComponentsInChildren<BankSlot>().Where(s => s.transform.Find("RarityHighlight").gameObject.activeSelf).ToArray();
+        Assert.Equal(new[] { bank.GetComponentsInChildren<BankSlot>()[2] }, tinted);   // empty slots show no rarity tint
 
         // The first bank tier: 100 coins at level 1, five more slots, the items kept.
         Button bankUpgrade = Button(bank, "UpgradePanel/BankUpgrade/UpgradeButton");

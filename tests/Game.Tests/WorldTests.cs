@@ -113,7 +113,9 @@ public class WorldTests : GameTest
     {
         Hold(Play());
         GridEditor editor = Find<GridEditor>();
-        editor.SetOpen(true);
+        Transform toggle = editor.transform.parent.Find("GridEditorButton/Button");
+        toggle.Click();
+        Assert.True(editor.IsOpen());
         int ground = WorldParts.TownGroundRow;
 
         Select(editor, "BlockTypeDropdown", (int)BlockType.Mineral);
@@ -144,6 +146,8 @@ public class WorldTests : GameTest
         Find<GridGenerator>().Load(Zone.Town);
         Assert.Equal(BlockType.Stone, Grid.GetBlockType(12, ground + 1));
         Assert.Equal(saved, Grid.Save().ToText());
+        Press("GridEditor");
+        Assert.False(editor.IsOpen());
         Assert.Empty(StandIn.Errors);
     }
 
@@ -246,6 +250,7 @@ public class WorldTests : GameTest
         Debris[] debris = Object.FindObjectsOfType<Debris>();
         Assert.NotEmpty(debris);
         Assert.All(debris, d => Assert.True(d.HasSprite));
+        Assert.All(debris, d => Assert.InRange(d.GetComponent<Rigidbody2D>().velocity.magnitude, 1f, 20f));   // flung, not shot
         StandIn.Run(1f);
         Assert.True(Object.FindObjectsOfType<ItemObject>().Length > items);
         Assert.Contains("1/", quest.GetTrackerDescription());
