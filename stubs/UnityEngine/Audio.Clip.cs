@@ -7,9 +7,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         private float clipLength;
-        private int clipSamples;
-        private int clipChannels;
-        private int clipFrequency;
 
         private AudioClip()
         {
@@ -21,23 +18,6 @@ namespace UnityEngine
             get { return clipLength; }
         }
 
-        /// <summary>Length in samples per channel.</summary>
-        public int samples
-        {
-            get { return clipSamples; }
-        }
-
-        public int channels
-        {
-            get { return clipChannels; }
-        }
-
-        /// <summary>Samples per second.</summary>
-        public int frequency
-        {
-            get { return clipFrequency; }
-        }
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
             if (lengthSamples < 0 || channels <= 0 || frequency <= 0)
@@ -46,9 +26,6 @@ namespace UnityEngine
             }
             var clip = new AudioClip();
             clip.name = name;
-            clip.clipSamples = lengthSamples;
-            clip.clipChannels = channels;
-            clip.clipFrequency = frequency;
             clip.clipLength = (float)lengthSamples / frequency;
             return clip;
         }

@@ -18,8 +18,6 @@ namespace UnityEngine
         [SerializeField] private float m_Pitch = 1f;
         [SerializeField] private bool m_Loop;
         [SerializeField] private bool m_PlayOnAwake = true;
-        [SerializeField] private bool m_Mute;
-        [SerializeField] private float m_SpatialBlend;
         [SerializeField] private int m_Priority = 128;
         [SerializeField] private AudioMixerGroup m_OutputAudioMixerGroup;
 
@@ -56,13 +54,6 @@ namespace UnityEngine
             set { m_Volume = Math.Min(Math.Max(value, 0f), 1f); }
         }
 
-        /// <summary>Clamped to -3..3.</summary>
-        public float pitch
-        {
-            get { return m_Pitch; }
-            set { m_Pitch = Math.Min(Math.Max(value, -3f), 3f); }
-        }
-
         public bool loop
         {
             get { return m_Loop; }
@@ -73,19 +64,6 @@ namespace UnityEngine
         {
             get { return m_PlayOnAwake; }
             set { m_PlayOnAwake = value; }
-        }
-
-        public bool mute
-        {
-            get { return m_Mute; }
-            set { m_Mute = value; }
-        }
-
-        /// <summary>0 = 2D, 1 = 3D; clamped to 0..1.</summary>
-        public float spatialBlend
-        {
-            get { return m_SpatialBlend; }
-            set { m_SpatialBlend = Math.Min(Math.Max(value, 0f), 1f); }
         }
 
         /// <summary>0 = highest, 256 = lowest; clamped to 0..256.</summary>
@@ -110,33 +88,6 @@ namespace UnityEngine
                     return false;
                 }
                 return ClipPlaying() || Time.unscaledTime < oneShotEndTime;
-            }
-        }
-
-        /// <summary>Playback position in the clip, in seconds; 0 when the clip is not playing.</summary>
-        public float time
-        {
-            get
-            {
-                if (!ClipPlaying())
-                {
-                    return 0f;
-                }
-                AudioClip current = CurrentClip();
-                float position = (Time.unscaledTime - clipStartTime) * Math.Abs(m_Pitch);
-                if (m_Loop && current.length > 0f)
-                {
-                    position %= current.length;
-                }
-                return Math.Min(position, current.length);
-            }
-            set
-            {
-                if (ClipPlaying() && m_Pitch != 0f)
-                {
-                    TakeControl();
-                    clipStartTime = Time.unscaledTime - Math.Max(value, 0f) / Math.Abs(m_Pitch);
-                }
             }
         }
 

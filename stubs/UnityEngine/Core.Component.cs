@@ -35,45 +35,14 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return owner.tag; }
-            set { owner.tag = value; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return owner.CompareTag(tag);
-        }
-
         public T GetComponent<T>()
         {
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return owner.GetComponent(type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            return owner.TryGetComponent(out component);
-        }
-
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return owner.GetComponents(type);
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -84,31 +53,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return owner.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return owner.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return owner.GetComponentsInParent<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            owner.SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.BroadcastMessage(methodName, value, options);
         }
     }
 
@@ -138,8 +82,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)
@@ -155,45 +97,10 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            IEnumerator routine = Messages.Call(this, methodName, value) as IEnumerator;
-            return routine != null ? StartCoroutine(routine) : null;
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             if (routine != null)
                 routine.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-                if (c.Runs(routine))
-                    c.Stop();
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in coroutines.ToArray())
-                c.Stop();
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(InvokeLater(methodName, time));
-        }
-
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Messages.Call(this, methodName, null);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -19,14 +19,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -46,64 +38,15 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            until = Time.realtimeSinceStartup + time;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return Time.realtimeSinceStartup < until; }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         public event Action<AsyncOperation> completed;
 
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
         internal void Complete()
         {
             isDone = true;
-            progress = 1;
             completed?.Invoke(this);
         }
     }
@@ -116,7 +59,6 @@ namespace UnityEngine
     {
         readonly MonoBehaviour host;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        readonly IEnumerator routine;
         object waitingFor;
         float waitUntilTime;
         int resumeFrame;
@@ -126,13 +68,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour host, IEnumerator routine)
         {
             this.host = host;
-            this.routine = routine;
             stack.Push(routine);
-        }
-
-        internal bool Runs(IEnumerator enumerator)
-        {
-            return routine == enumerator;
         }
 
         internal void Stop()

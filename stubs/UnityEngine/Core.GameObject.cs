@@ -11,22 +11,11 @@ namespace UnityEngine
         DontRequireReceiver
     }
 
-    public enum PrimitiveType
-    {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
-    }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool isAsset;
         internal int sceneHandle;
-        internal readonly long creationOrder;
         bool active = true;
         Transform transformComponent;
 
@@ -38,16 +27,9 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type type in components)
-                AddComponent(type);
-        }
-
         internal GameObject(string name, bool withTransform)
         {
             this.name = name;
-            creationOrder = StandIn.NextCreationOrder();
             isAsset = StandIn.BuildingAsset;
             sceneHandle = SceneManagement.SceneManager.HandleForNewObject();
             if (withTransform)
@@ -70,7 +52,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool isStatic { get; set; }
 
         public bool activeSelf
         {
@@ -86,16 +67,6 @@ namespace UnityEngine
                 Transform parent = transformComponent.parent;
                 return parent == null || parent.gameObject.activeInHierarchy;
             }
-        }
-
-        public SceneManagement.Scene scene
-        {
-            get { return new SceneManagement.Scene(transform.root.gameObject.sceneHandle); }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         public void SetActive(bool value)
@@ -168,36 +139,9 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c) && !c.destroyed)
-                    return c;
-            return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-                if (c.GetType().Name == type && !c.destroyed)
-                    return c;
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             return components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -207,21 +151,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
             CollectInChildren(this, includeInactive, found);
             return found.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return GetComponentsInChildren<Component>(includeInactive).Where(type.IsInstanceOfType).ToArray();
         }
 
         static void CollectInChildren<T>(GameObject go, bool includeInactive, List<T> found)
@@ -250,28 +184,6 @@ namespace UnityEngine
             return activeInHierarchy;
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                if (!t.gameObject.ActiveForSearch())
-                    continue;
-                T found = t.gameObject.GetComponent<T>();
-                if (found != null)
-                    return found;
-            }
-            return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> found = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.ActiveForSearch())
-                    found.AddRange(t.gameObject.GetComponents<T>());
-            return found.ToArray();
-        }
-
         // ---- Messages ----
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -287,34 +199,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>())
-                Messages.Send(mb, methodName, value);
-        }
-
-        // ---- Static ----
-
-        public static GameObject Find(string name)
-        {
-            return StandIn.LiveObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return StandIn.LiveObjects().FirstOrDefault(go => go.tag == tag && go.activeInHierarchy);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return StandIn.LiveObjects().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
         }
     }
 }

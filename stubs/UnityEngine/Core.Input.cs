@@ -6,16 +6,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        LeftShift = 304,
-        Mouse0 = 323, Mouse1, Mouse2
+        S = 115
     }
 
     /// <summary>
@@ -37,20 +28,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; private set; }
 
-        public static bool anyKey
-        {
-            get
-            {
-                foreach (State s in buttons.Values)
-                    if (s.held)
-                        return true;
-                foreach (State s in keys.Values)
-                    if (s.held)
-                        return true;
-                return false;
-            }
-        }
-
         public static bool GetButton(string buttonName)
         {
             return buttons.TryGetValue(buttonName, out State s) && s.held;
@@ -71,40 +48,9 @@ namespace UnityEngine
             return axes.TryGetValue(axisName, out float v) ? v : 0f;
         }
 
-        public static float GetAxisRaw(string axisName)
-        {
-            float v = GetAxis(axisName);
-            return v > 0 ? 1 : v < 0 ? -1 : 0;
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return keys.TryGetValue(key, out State s) && s.held;
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return keys.TryGetValue(key, out State s) && s.downFrame == Time.frameCount;
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return keys.TryGetValue(key, out State s) && s.upFrame == Time.frameCount;
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return GetKey(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return GetKeyDown(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return GetKeyUp(KeyCode.Mouse0 + button);
         }
 
         static void Set(State s, bool held)

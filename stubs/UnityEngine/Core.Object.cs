@@ -6,14 +6,13 @@ using System.Linq;
 namespace UnityEngine
 {
     /// <summary>
-    /// Base of everything the engine owns. A destroyed object compares equal to null and converts to false.
+    /// Base of everything the engine owns. A destroyed object compares equal to null.
     /// </summary>
     public class Object
     {
         static int nextInstanceId = 1;
 
         [NonSerialized] internal bool destroyed;
-        [NonSerialized] internal bool destroyPending;
         [NonSerialized] readonly int instanceId = nextInstanceId++;
         [NonSerialized] string objectName = "";
 
@@ -46,11 +45,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
-        }
-
         public override bool Equals(object other)
         {
             if (other == null)
@@ -71,31 +65,6 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        public static Object Instantiate(Object original)
-        {
-            return Clone.Instantiate(original, null, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Clone.Instantiate(original, parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Clone.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone.Instantiate(original, null, false, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Clone.Instantiate(original, parent, false, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Clone.Instantiate(original, null, false, null, null);
@@ -104,11 +73,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Clone.Instantiate(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Clone.Instantiate(original, parent, worldPositionStays, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -133,20 +97,6 @@ namespace UnityEngine
             StandIn.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj))
-                return;
-            StandIn.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null)
-                go.transform.root.gameObject.sceneHandle = SceneManagement.SceneManager.DontDestroyOnLoadHandle;
-        }
-
         // ---- Find ----
 
         public static T FindObjectOfType<T>() where T : Object
@@ -162,11 +112,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return StandIn.FindAll(typeof(T)).Cast<T>().ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return StandIn.FindAll(type).ToArray();
         }
     }
 }

@@ -35,16 +35,6 @@ namespace UnityEngine.SceneManagement
             get { return SceneManager.IsLoaded(handle); }
         }
 
-        public int buildIndex
-        {
-            get { return -1; }
-        }
-
-        public int rootCount
-        {
-            get { return GetRootGameObjects().Length; }
-        }
-
         public bool IsValid()
         {
             return id != 0 && SceneManager.IsLoaded(id);
@@ -54,16 +44,6 @@ namespace UnityEngine.SceneManagement
         {
             int h = id;
             return StandIn.LiveObjects().Where(go => go.transform.parent == null && go.sceneHandle == h).ToArray();
-        }
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.id == b.id;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.id != b.id;
         }
 
         public override bool Equals(object other)
@@ -107,17 +87,6 @@ namespace UnityEngine.SceneManagement
             builders[sceneName] = builder;
         }
 
-        // Stand-in only: the names that have a builder.
-        public static IEnumerable<string> RegisteredScenes
-        {
-            get { return builders.Keys; }
-        }
-
-        public static int sceneCount
-        {
-            get { return loaded.Count; }
-        }
-
         internal static string NameOf(int handle)
         {
             if (handle == DontDestroyOnLoadHandle)
@@ -133,11 +102,6 @@ namespace UnityEngine.SceneManagement
         internal static int HandleForNewObject()
         {
             return loadingHandle != 0 ? loadingHandle : activeHandle;
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene(activeHandle);
         }
 
         public static bool SetActiveScene(Scene scene)
@@ -156,11 +120,6 @@ namespace UnityEngine.SceneManagement
             return new Scene(0);
         }
 
-        public static Scene GetSceneAt(int index)
-        {
-            return new Scene(loaded.Keys.ElementAt(index));
-        }
-
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             if (!builders.ContainsKey(sceneName))
@@ -173,11 +132,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            LoadSceneAsync(sceneName, mode);
-        }
-
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             if (!GetSceneByName(sceneName).IsValid())
@@ -185,11 +139,6 @@ namespace UnityEngine.SceneManagement
             AsyncOperation op = new AsyncOperation();
             pending.Add((sceneName, LoadSceneMode.Additive, op, true));
             return op;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            return UnloadSceneAsync(scene.name);
         }
 
         internal static void ProcessPending()

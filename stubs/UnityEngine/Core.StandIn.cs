@@ -21,7 +21,6 @@ namespace UnityEngine
         static int version;
         static int deferDepth;
         static int assetDepth;
-        static long creationCounter;
         static float fixedAccumulator;
 
         // Stand-in only: errors and exceptions logged by the engine since the last Reset (for the host and tests).
@@ -40,18 +39,12 @@ namespace UnityEngine
             get { return assetDepth > 0; }
         }
 
-        internal static long NextCreationOrder()
-        {
-            return ++creationCounter;
-        }
-
         // ---- Levers ----
 
         // Stand-in only: runs one frame of dt real seconds (game time advances by dt * Time.timeScale).
         public static void Frame(float dt = 0.02f)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
             Time.unscaledTime += dt;
             Time.realtimeSinceStartup += dt;
             float delta = Math.Min(dt, Time.maximumDeltaTime) * Time.timeScale;
@@ -389,7 +382,6 @@ namespace UnityEngine
                 Debug.LogError("Destroying assets is not permitted: " + target.name);
                 return;
             }
-            target.destroyPending = true;
             destroyQueue.Add((target, Time.time + delay));
         }
 

@@ -11,12 +11,10 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeSinceLevelLoad { get { return time; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+        public static float maximumDeltaTime { get; } = 0.3333333f;
         public static int frameCount { get; internal set; }
 
         public static float timeScale
@@ -28,7 +26,7 @@ namespace UnityEngine
         internal static void ResetStandIn()
         {
             scale = 1f;
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = realtimeSinceStartup = 0;
+            time = deltaTime = unscaledTime = fixedTime = realtimeSinceStartup = 0;
             fixedDeltaTime = 0.02f;
             frameCount = 0;
         }

@@ -2,27 +2,7 @@
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class AbstractEventData
-    {
-        protected bool m_Used;
-
-        public virtual bool used
-        {
-            get { return m_Used; }
-        }
-
-        public virtual void Use()
-        {
-            m_Used = true;
-        }
-
-        public virtual void Reset()
-        {
-            m_Used = false;
-        }
-    }
-
-    public class BaseEventData : AbstractEventData
+    public class BaseEventData
     {
         /// <summary>
         /// The event system may be null (tests deliver events without one).
@@ -39,28 +19,14 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left = 0,
-            Right = 1,
-            Middle = 2
+            Left = 0
         }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
-            pointerId = -1;
             button = InputButton.Left;
         }
 
-        public int pointerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public InputButton button { get; set; }
-        public int clickCount { get; set; }
-        public float clickTime { get; set; }
-        public bool dragging { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
     }
 }

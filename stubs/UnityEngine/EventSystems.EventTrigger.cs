@@ -12,22 +12,13 @@ namespace UnityEngine.EventSystems
         PointerDown,
         PointerUp,
         PointerClick,
-        Drag,
         Drop,
-        Scroll,
-        UpdateSelected,
-        Select,
-        Deselect,
-        Move,
-        InitializePotentialDrag,
         BeginDrag,
-        EndDrag,
-        Submit,
-        Cancel
+        EndDrag
     }
 
     /// <summary>
-    /// Receives the pointer, drag and drop events and invokes the callbacks of the entries whose
+    /// Receives the pointer events and invokes the callbacks of the entries whose
     /// eventID matches. Reacts only while its GameObject is active in the hierarchy.
     /// </summary>
     public class EventTrigger : MonoBehaviour,
@@ -35,11 +26,7 @@ namespace UnityEngine.EventSystems
         IPointerExitHandler,
         IPointerDownHandler,
         IPointerUpHandler,
-        IPointerClickHandler,
-        IBeginDragHandler,
-        IDragHandler,
-        IEndDragHandler,
-        IDropHandler
+        IPointerClickHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -65,7 +52,6 @@ namespace UnityEngine.EventSystems
                 }
                 return m_Delegates;
             }
-            set { m_Delegates = value; }
         }
 
         private void Execute(EventTriggerType id, BaseEventData eventData)
@@ -109,26 +95,6 @@ namespace UnityEngine.EventSystems
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             Execute(EventTriggerType.PointerClick, eventData);
-        }
-
-        public virtual void OnBeginDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.BeginDrag, eventData);
-        }
-
-        public virtual void OnDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.Drag, eventData);
-        }
-
-        public virtual void OnEndDrag(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.EndDrag, eventData);
-        }
-
-        public virtual void OnDrop(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.Drop, eventData);
         }
     }
 }

@@ -21,14 +21,6 @@ namespace UnityEngine.EventSystems
             (handler, data) => handler.OnPointerUp(ValidateEventData<PointerEventData>(data));
         private static readonly EventFunction<IPointerClickHandler> s_PointerClickHandler =
             (handler, data) => handler.OnPointerClick(ValidateEventData<PointerEventData>(data));
-        private static readonly EventFunction<IBeginDragHandler> s_BeginDragHandler =
-            (handler, data) => handler.OnBeginDrag(ValidateEventData<PointerEventData>(data));
-        private static readonly EventFunction<IDragHandler> s_DragHandler =
-            (handler, data) => handler.OnDrag(ValidateEventData<PointerEventData>(data));
-        private static readonly EventFunction<IEndDragHandler> s_EndDragHandler =
-            (handler, data) => handler.OnEndDrag(ValidateEventData<PointerEventData>(data));
-        private static readonly EventFunction<IDropHandler> s_DropHandler =
-            (handler, data) => handler.OnDrop(ValidateEventData<PointerEventData>(data));
 
         public static EventFunction<IPointerEnterHandler> pointerEnterHandler
         {
@@ -53,26 +45,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerClickHandler> pointerClickHandler
         {
             get { return s_PointerClickHandler; }
-        }
-
-        public static EventFunction<IBeginDragHandler> beginDragHandler
-        {
-            get { return s_BeginDragHandler; }
-        }
-
-        public static EventFunction<IDragHandler> dragHandler
-        {
-            get { return s_DragHandler; }
-        }
-
-        public static EventFunction<IEndDragHandler> endDragHandler
-        {
-            get { return s_EndDragHandler; }
-        }
-
-        public static EventFunction<IDropHandler> dropHandler
-        {
-            get { return s_DropHandler; }
         }
 
         public static T ValidateEventData<T>(BaseEventData data) where T : class
@@ -108,44 +80,6 @@ namespace UnityEngine.EventSystems
                 }
             }
             return handlers.Count > 0;
-        }
-
-        /// <summary>
-        /// Executes on the first object from root upwards that can handle the event, and returns it
-        /// (null if none).
-        /// </summary>
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction)
-            where T : IEventSystemHandler
-        {
-            GameObject handlerObject = GetEventHandler<T>(root);
-            if (handlerObject != null)
-            {
-                Execute(handlerObject, eventData, callbackFunction);
-            }
-            return handlerObject;
-        }
-
-        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler
-        {
-            return GetHandlers<T>(go).Count > 0;
-        }
-
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            if (root == null)
-            {
-                return null;
-            }
-            Transform t = root.transform;
-            while (t != null)
-            {
-                if (CanHandleEvent<T>(t.gameObject))
-                {
-                    return t.gameObject;
-                }
-                t = t.parent;
-            }
-            return null;
         }
 
         private static List<T> GetHandlers<T>(GameObject target) where T : IEventSystemHandler

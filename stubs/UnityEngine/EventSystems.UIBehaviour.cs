@@ -12,11 +12,6 @@ namespace UnityEngine.EventSystems
         {
             return isActiveAndEnabled;
         }
-
-        public bool IsDestroyed()
-        {
-            return this == null;
-        }
     }
 
     /// <summary>
@@ -30,20 +25,6 @@ namespace UnityEngine.EventSystems
         static EventSystem()
         {
             StandIn.OnReset(ResetStandIn);
-        }
-
-        public static EventSystem current
-        {
-            get { return systems.Count > 0 ? systems[0] : null; }
-            set
-            {
-                int index = systems.IndexOf(value);
-                if (index > 0)
-                {
-                    systems.RemoveAt(index);
-                    systems.Insert(0, value);
-                }
-            }
         }
 
         private void OnEnable()

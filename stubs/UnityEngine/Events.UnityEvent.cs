@@ -38,28 +38,12 @@ namespace UnityEngine.Events
         }
 
         /// <summary>
-        /// Removes every registration of the same target and method.
-        /// </summary>
-        protected void RemoveCall(Delegate call)
-        {
-            if (call != null)
-            {
-                Calls.RemoveAll(d => d.Equals(call));
-            }
-        }
-
-        /// <summary>
         /// The listeners as they are when the invocation starts: listeners added or removed
         /// during the invocation take effect from the next one.
         /// </summary>
         protected Delegate[] PrepareInvoke()
         {
             return Calls.ToArray();
-        }
-
-        public void RemoveAllListeners()
-        {
-            Calls.Clear();
         }
     }
 
@@ -73,11 +57,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveCall(call);
         }
 
         public void Invoke()
@@ -99,11 +78,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveCall(call);
         }
 
         public void Invoke(T0 arg0)

@@ -38,7 +38,6 @@ namespace UnityEngine
         public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
         public static Color yellow { get { return new Color(1f, 0.92f, 0.016f, 1f); } }
         public static Color cyan { get { return new Color(0f, 1f, 1f, 1f); } }
-        public static Color magenta { get { return new Color(1f, 0f, 1f, 1f); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 
@@ -67,17 +66,7 @@ namespace UnityEngine
             return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
         }
 
-        public static Color operator *(Color a, Color b)
-        {
-            return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-        }
-
         public static Color operator *(Color a, float f)
-        {
-            return new Color(a.r * f, a.g * f, a.b * f, a.a * f);
-        }
-
-        public static Color operator *(float f, Color a)
         {
             return new Color(a.r * f, a.g * f, a.b * f, a.a * f);
         }
@@ -121,58 +110,6 @@ namespace UnityEngine
         {
             CultureInfo c = CultureInfo.InvariantCulture;
             return "RGBA(" + r.ToString("F3", c) + ", " + g.ToString("F3", c) + ", " + b.ToString("F3", c) + ", " + a.ToString("F3", c) + ")";
-        }
-    }
-
-    /// <summary>An RGBA colour with byte channels (0..255).</summary>
-    public struct Color32 : IEquatable<Color32>
-    {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
-
-        public Color32(byte r, byte g, byte b, byte a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        }
-
-        public static implicit operator Color(Color32 c)
-        {
-            return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-        }
-
-        static byte ToByte(float f)
-        {
-            return (byte)Math.Round(Math.Clamp(f, 0f, 1f) * 255f);
-        }
-
-        public bool Equals(Color32 other)
-        {
-            return r == other.r && g == other.g && b == other.b && a == other.a;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Color32 c && Equals(c);
-        }
-
-        public override int GetHashCode()
-        {
-            return (r << 24) | (g << 16) | (b << 8) | a;
-        }
-
-        public override string ToString()
-        {
-            return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
         }
     }
 }

@@ -53,23 +53,5 @@ namespace UnityEngine
             ulong span = (ulong)((long)maxExclusive - minInclusive);
             return (int)(minInclusive + (long)(NextUInt() % span));
         }
-
-        /// <summary>A float from min to max, both ends included.</summary>
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            float t = value;
-            return minInclusive + (maxInclusive - minInclusive) * t;
-        }
-
-        /// <summary>A point inside or on the circle of radius 1, spread evenly over its area.</summary>
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double angle = value * 2.0 * System.Math.PI;
-                double radius = System.Math.Sqrt(value);
-                return new Vector2((float)(System.Math.Cos(angle) * radius), (float)(System.Math.Sin(angle) * radius));
-            }
-        }
     }
 }

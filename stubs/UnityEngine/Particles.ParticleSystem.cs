@@ -3,44 +3,12 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemStopBehavior
-    {
-        StopEmittingAndClear = 0,
-        StopEmitting = 1
-    }
-
     public enum ParticleSystemCurveMode
     {
         Constant = 0,
         Curve = 1,
         TwoCurves = 2,
         TwoConstants = 3
-    }
-
-    public enum ParticleSystemGradientMode
-    {
-        Color = 0,
-        Gradient = 1,
-        TwoColors = 2,
-        TwoGradients = 3,
-        RandomColor = 4
-    }
-
-    public enum ParticleSystemShapeType
-    {
-        Sphere,
-        Hemisphere,
-        Cone,
-        ConeVolume,
-        Box,
-        BoxShell,
-        BoxEdge,
-        Circle,
-        SingleSidedEdge,
-        Donut,
-        Rectangle,
-        Sprite,
-        SpriteRenderer
     }
 
     /// <summary>
@@ -50,7 +18,7 @@ namespace UnityEngine
     /// are serialized, so an Instantiate copy gets its own copy of them.
     /// isPlaying is true from Play until Stop, or, when not looping, until startDelay + duration +
     /// the longest startLifetime have passed. A system with main.playOnAwake on an active object
-    /// counts as played from its creation until Play, Stop or Pause is called.
+    /// counts as played from its creation until Play or Stop is called.
     /// </summary>
     public sealed class ParticleSystem : Component
     {
@@ -60,9 +28,7 @@ namespace UnityEngine
 
         [NonSerialized] private bool controlled;
         [NonSerialized] private bool playing;
-        [NonSerialized] private bool paused;
         [NonSerialized] private float playStartTime;
-        [NonSerialized] private float pauseTime;
 
         public ParticleSystem()
         {
@@ -86,30 +52,7 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { return !paused && Started() && Time.time - playStartTime < PlayLength(); }
-        }
-
-        public bool isEmitting
-        {
-            get
-            {
-                if (paused || !Started())
-                {
-                    return false;
-                }
-                float emitEnd = m_Main.loop ? float.PositiveInfinity : m_Main.startDelay.constantMax + m_Main.duration;
-                return Time.time - playStartTime < emitEnd;
-            }
-        }
-
-        public bool isPaused
-        {
-            get { return paused; }
-        }
-
-        public bool isStopped
-        {
-            get { return !paused && !isPlaying; }
+            get { return Started() && Time.time - playStartTime < PlayLength(); }
         }
 
         public void Play(bool withChildren = true)
@@ -117,23 +60,13 @@ namespace UnityEngine
             ForEach(withChildren, system => system.PlayThis());
         }
 
-        public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
+        public void Stop(bool withChildren = true)
         {
             ForEach(withChildren, system => system.StopThis());
         }
 
-        public void Pause(bool withChildren = true)
-        {
-            ForEach(withChildren, system => system.PauseThis());
-        }
-
         /// <summary>Removes all particles; there are none to remove here.</summary>
         public void Clear(bool withChildren = true)
-        {
-        }
-
-        /// <summary>Emits particles at once; nothing is simulated, so this has no effect.</summary>
-        public void Emit(int count)
         {
         }
 
@@ -155,12 +88,6 @@ namespace UnityEngine
         private void PlayThis()
         {
             TakeControl();
-            if (paused)
-            {
-                paused = false;
-                playStartTime += Time.time - pauseTime;
-                return;
-            }
             if (!isPlaying)
             {
                 playing = true;
@@ -172,17 +99,6 @@ namespace UnityEngine
         {
             TakeControl();
             playing = false;
-            paused = false;
-        }
-
-        private void PauseThis()
-        {
-            TakeControl();
-            if (isPlaying)
-            {
-                paused = true;
-                pauseTime = Time.time;
-            }
         }
 
         private void TakeControl()
@@ -225,32 +141,20 @@ namespace UnityEngine
             public bool playOnAwake = true;
             public MinMaxCurve startDelay = 0f;
             public MinMaxCurve startLifetime = 5f;
-            public MinMaxCurve startSpeed = 5f;
-            public MinMaxCurve startSize = 1f;
             public MinMaxGradient startColor = Color.white;
-            public MinMaxCurve gravityModifier = 0f;
-            public float simulationSpeed = 1f;
-            public int maxParticles = 1000;
         }
 
         [Serializable]
         internal sealed class EmissionSettings
         {
-            public bool enabled = true;
             public MinMaxCurve rateOverTime = 10f;
-            public MinMaxCurve rateOverDistance = 0f;
         }
 
         [Serializable]
         internal sealed class ShapeSettings
         {
-            public bool enabled = true;
-            public ParticleSystemShapeType shapeType = ParticleSystemShapeType.Cone;
             public float radius = 1f;
-            public float angle = 25f;
-            public float arc = 360f;
             public Vector3 position = new Vector3(0f, 0f, 0f);
-            public Vector3 rotation = new Vector3(0f, 0f, 0f);
             public Vector3 scale = new Vector3(1f, 1f, 1f);
         }
 
@@ -264,70 +168,16 @@ namespace UnityEngine
                 this.settings = settings;
             }
 
-            public float duration
-            {
-                get { return settings.duration; }
-                set { settings.duration = value; }
-            }
-
-            public bool loop
-            {
-                get { return settings.loop; }
-                set { settings.loop = value; }
-            }
-
-            public bool playOnAwake
-            {
-                get { return settings.playOnAwake; }
-                set { settings.playOnAwake = value; }
-            }
-
-            public MinMaxCurve startDelay
-            {
-                get { return settings.startDelay; }
-                set { settings.startDelay = value; }
-            }
-
             public MinMaxCurve startLifetime
             {
                 get { return settings.startLifetime; }
                 set { settings.startLifetime = value; }
             }
 
-            public MinMaxCurve startSpeed
-            {
-                get { return settings.startSpeed; }
-                set { settings.startSpeed = value; }
-            }
-
-            public MinMaxCurve startSize
-            {
-                get { return settings.startSize; }
-                set { settings.startSize = value; }
-            }
-
             public MinMaxGradient startColor
             {
                 get { return settings.startColor; }
                 set { settings.startColor = value; }
-            }
-
-            public MinMaxCurve gravityModifier
-            {
-                get { return settings.gravityModifier; }
-                set { settings.gravityModifier = value; }
-            }
-
-            public float simulationSpeed
-            {
-                get { return settings.simulationSpeed; }
-                set { settings.simulationSpeed = value; }
-            }
-
-            public int maxParticles
-            {
-                get { return settings.maxParticles; }
-                set { settings.maxParticles = Math.Max(0, value); }
             }
         }
 
@@ -341,24 +191,11 @@ namespace UnityEngine
                 this.settings = settings;
             }
 
-            public bool enabled
-            {
-                get { return settings.enabled; }
-                set { settings.enabled = value; }
-            }
-
             /// <summary>Particles per second.</summary>
             public MinMaxCurve rateOverTime
             {
                 get { return settings.rateOverTime; }
                 set { settings.rateOverTime = value; }
-            }
-
-            /// <summary>Particles per unit moved.</summary>
-            public MinMaxCurve rateOverDistance
-            {
-                get { return settings.rateOverDistance; }
-                set { settings.rateOverDistance = value; }
             }
         }
 
@@ -372,49 +209,16 @@ namespace UnityEngine
                 this.settings = settings;
             }
 
-            public bool enabled
-            {
-                get { return settings.enabled; }
-                set { settings.enabled = value; }
-            }
-
-            public ParticleSystemShapeType shapeType
-            {
-                get { return settings.shapeType; }
-                set { settings.shapeType = value; }
-            }
-
             public float radius
             {
                 get { return settings.radius; }
                 set { settings.radius = value; }
             }
 
-            /// <summary>Cone angle in degrees.</summary>
-            public float angle
-            {
-                get { return settings.angle; }
-                set { settings.angle = value; }
-            }
-
-            /// <summary>Arc in degrees.</summary>
-            public float arc
-            {
-                get { return settings.arc; }
-                set { settings.arc = value; }
-            }
-
             public Vector3 position
             {
                 get { return settings.position; }
                 set { settings.position = value; }
-            }
-
-            /// <summary>Euler angles in degrees.</summary>
-            public Vector3 rotation
-            {
-                get { return settings.rotation; }
-                set { settings.rotation = value; }
             }
 
             public Vector3 scale
@@ -444,18 +248,9 @@ namespace UnityEngine
                 m_ConstantMax = constant;
             }
 
-            public MinMaxCurve(float min, float max)
-            {
-                m_Mode = ParticleSystemCurveMode.TwoConstants;
-                m_CurveMultiplier = 0f;
-                m_ConstantMin = min;
-                m_ConstantMax = max;
-            }
-
             public ParticleSystemCurveMode mode
             {
                 get { return m_Mode; }
-                set { m_Mode = value; }
             }
 
             public float constant
@@ -467,19 +262,16 @@ namespace UnityEngine
             public float constantMin
             {
                 get { return m_ConstantMin; }
-                set { m_ConstantMin = value; }
             }
 
             public float constantMax
             {
                 get { return m_ConstantMax; }
-                set { m_ConstantMax = value; }
             }
 
             public float curveMultiplier
             {
                 get { return m_CurveMultiplier; }
-                set { m_CurveMultiplier = value; }
             }
 
             /// <summary>The value at a normalized time; for two constants, the maximum.</summary>
@@ -509,50 +301,12 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A colour given as one colour or two (gradients are not kept). color is the same value as colorMax.</summary>
+        /// <summary>A colour given as one colour (not kept).</summary>
         [Serializable]
         public struct MinMaxGradient
         {
-            [SerializeField] private ParticleSystemGradientMode m_Mode;
-            [SerializeField] private Color m_ColorMin;
-            [SerializeField] private Color m_ColorMax;
-
             public MinMaxGradient(Color color)
             {
-                m_Mode = ParticleSystemGradientMode.Color;
-                m_ColorMin = Color.black;
-                m_ColorMax = color;
-            }
-
-            public MinMaxGradient(Color min, Color max)
-            {
-                m_Mode = ParticleSystemGradientMode.TwoColors;
-                m_ColorMin = min;
-                m_ColorMax = max;
-            }
-
-            public ParticleSystemGradientMode mode
-            {
-                get { return m_Mode; }
-                set { m_Mode = value; }
-            }
-
-            public Color color
-            {
-                get { return m_ColorMax; }
-                set { m_ColorMax = value; }
-            }
-
-            public Color colorMin
-            {
-                get { return m_ColorMin; }
-                set { m_ColorMin = value; }
-            }
-
-            public Color colorMax
-            {
-                get { return m_ColorMax; }
-                set { m_ColorMax = value; }
             }
 
             public static implicit operator MinMaxGradient(Color color)

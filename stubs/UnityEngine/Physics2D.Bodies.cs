@@ -26,27 +26,6 @@ namespace UnityEngine
         [NonSerialized] Vector2 pendingForce;
         [NonSerialized] float pendingTorque;
 
-        public RigidbodyType2D bodyType
-        {
-            get { return m_BodyType; }
-            set
-            {
-                m_BodyType = value;
-                if (value == RigidbodyType2D.Static)
-                {
-                    velocityNow = Vector2.zero;
-                    angularVelocityNow = 0f;
-                }
-                ClearForces();
-            }
-        }
-
-        public bool isKinematic
-        {
-            get { return m_BodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
         /// <summary>False takes the body (and its colliders) out of the simulation: no movement, no forces, no query hits.</summary>
         public bool simulated
         {
@@ -69,12 +48,6 @@ namespace UnityEngine
         {
             get { return m_LinearDrag; }
             set { m_LinearDrag = Math.Max(0f, value); }
-        }
-
-        public float angularDrag
-        {
-            get { return m_AngularDrag; }
-            set { m_AngularDrag = Math.Max(0f, value); }
         }
 
         public float gravityScale
@@ -106,17 +79,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Degrees per second, about Z.</summary>
-        public float angularVelocity
-        {
-            get { return angularVelocityNow; }
-            set
-            {
-                if (m_BodyType != RigidbodyType2D.Static)
-                    angularVelocityNow = value;
-            }
-        }
-
         /// <summary>The transform's world position (x, y); setting it keeps z.</summary>
         public Vector2 position
         {
@@ -126,13 +88,6 @@ namespace UnityEngine
                 Vector3 p = transform.position;
                 transform.position = new Vector3(value.x, value.y, p.z);
             }
-        }
-
-        /// <summary>The transform's world rotation about Z, in degrees.</summary>
-        public float rotation
-        {
-            get { return transform.eulerAngles.z; }
-            set { transform.rotation = Quaternion.Euler(0f, 0f, value); }
         }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)

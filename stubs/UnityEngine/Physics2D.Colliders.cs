@@ -130,13 +130,6 @@ namespace UnityEngine
     {
         [SerializeField] Vector2[] m_Points = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
 
-        /// <summary>A copy of the points; setting copies them in.</summary>
-        public Vector2[] points
-        {
-            get { return (Vector2[])m_Points.Clone(); }
-            set { m_Points = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
-        }
-
         internal override Shape2D WorldShape()
         {
             Vector2[] world = new Vector2[m_Points.Length];
@@ -156,13 +149,6 @@ namespace UnityEngine
         {
             new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f)
         };
-
-        /// <summary>A copy of the points; setting copies them in.</summary>
-        public Vector2[] points
-        {
-            get { return (Vector2[])m_Points.Clone(); }
-            set { m_Points = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
-        }
 
         internal override Shape2D WorldShape()
         {

@@ -13,29 +13,17 @@ namespace UnityEngine
             get { return m_ConnectedRigidBody; }
             set { m_ConnectedRigidBody = value; }
         }
-
-        public Rigidbody2D attachedRigidbody
-        {
-            get { return GetComponent<Rigidbody2D>(); }
-        }
     }
 
     /// <summary>A joint held at an anchor on this body and one on the connected body (local spaces).</summary>
     public class AnchoredJoint2D : Joint2D
     {
         [SerializeField] Vector2 m_Anchor = Vector2.zero;
-        [SerializeField] Vector2 m_ConnectedAnchor = Vector2.zero;
 
         public Vector2 anchor
         {
             get { return m_Anchor; }
             set { m_Anchor = value; }
-        }
-
-        public Vector2 connectedAnchor
-        {
-            get { return m_ConnectedAnchor; }
-            set { m_ConnectedAnchor = value; }
         }
     }
 

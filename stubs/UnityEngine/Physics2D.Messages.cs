@@ -10,14 +10,12 @@ namespace UnityEngine
     public class Collision2D
     {
         readonly Collider2D m_Collider;
-        readonly Collider2D m_OtherCollider;
         readonly Vector2 m_RelativeVelocity;
 
         // Stand-in only: the host and tests build the collision they deliver with SendMessage("OnCollisionEnter2D", ...).
         public Collision2D(Collider2D collider, Collider2D otherCollider, Vector2 relativeVelocity)
         {
             m_Collider = collider;
-            m_OtherCollider = otherCollider;
             m_RelativeVelocity = relativeVelocity;
         }
 
@@ -25,22 +23,6 @@ namespace UnityEngine
         public Collider2D collider
         {
             get { return m_Collider; }
-        }
-
-        /// <summary>The receiving object's own collider.</summary>
-        public Collider2D otherCollider
-        {
-            get { return m_OtherCollider; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return m_Collider != null ? m_Collider.attachedRigidbody : null; }
-        }
-
-        public Rigidbody2D otherRigidbody
-        {
-            get { return m_OtherCollider != null ? m_OtherCollider.attachedRigidbody : null; }
         }
 
         /// <summary>The incoming collider's GameObject.</summary>
@@ -59,11 +41,6 @@ namespace UnityEngine
         public Vector2 relativeVelocity
         {
             get { return m_RelativeVelocity; }
-        }
-
-        public bool enabled
-        {
-            get { return true; }
         }
     }
 }

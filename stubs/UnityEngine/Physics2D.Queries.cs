@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         const float Tolerance = 1e-5f;
         static readonly Vector2 DefaultGravity = new Vector2(0f, -9.81f);
@@ -35,16 +34,6 @@ namespace UnityEngine
         {
             get { return hitTriggers; }
             set { hitTriggers = value; }
-        }
-
-        /// <summary>
-        /// Whether a query that starts inside a collider hits it (at distance 0, point = start). Default true;
-        /// when false such colliders are passed over.
-        /// </summary>
-        public static bool queriesStartInColliders
-        {
-            get { return startInColliders; }
-            set { startInColliders = value; }
         }
 
         // ---- Queries ----
@@ -256,13 +245,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            CheckLayer(layer1, nameof(layer1));
-            CheckLayer(layer2, nameof(layer2));
-            return (ignoredLayers[layer1] & (1u << layer2)) != 0;
-        }
-
         static void CheckLayer(int layer, string name)
         {
             if (layer < 0 || layer > 31)
@@ -323,42 +305,10 @@ namespace UnityEngine
             get { return m_Collider; }
         }
 
-        public Rigidbody2D rigidbody
-        {
-            get { return m_Collider != null ? m_Collider.attachedRigidbody : null; }
-        }
-
-        public Transform transform
-        {
-            get { return m_Collider != null ? m_Collider.transform : null; }
-        }
-
         /// <summary>Where the query met the collider's edge (the start when it began inside); zero when nothing was hit.</summary>
         public Vector2 point
         {
             get { return m_Point; }
-            set { m_Point = value; }
-        }
-
-        /// <summary>The surface normal at the point, facing the query (the reverse of the direction when it began inside).</summary>
-        public Vector2 normal
-        {
-            get { return m_Normal; }
-            set { m_Normal = value; }
-        }
-
-        /// <summary>Distance from the query's start to the point.</summary>
-        public float distance
-        {
-            get { return m_Distance; }
-            set { m_Distance = value; }
-        }
-
-        /// <summary>Distance as a fraction of the query's length (0 for a point or an unbounded ray).</summary>
-        public float fraction
-        {
-            get { return m_Fraction; }
-            set { m_Fraction = value; }
         }
 
         public static implicit operator bool(RaycastHit2D hit)

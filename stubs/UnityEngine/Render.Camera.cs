@@ -14,7 +14,6 @@ namespace UnityEngine
         [SerializeField] private float m_FieldOfView = 60f;
         [SerializeField] private bool m_Orthographic;
         [SerializeField] private float m_OrthographicSize = 5f;
-        [SerializeField] private Color m_BackgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera", or null.</summary>
         public static Camera main
@@ -36,19 +35,6 @@ namespace UnityEngine
         {
             get { return m_Orthographic; }
             set { m_Orthographic = value; }
-        }
-
-        /// <summary>Half the visible world height when orthographic.</summary>
-        public float orthographicSize
-        {
-            get { return m_OrthographicSize; }
-            set { m_OrthographicSize = value; }
-        }
-
-        public Color backgroundColor
-        {
-            get { return m_BackgroundColor; }
-            set { m_BackgroundColor = value; }
         }
 
         /// <summary>Screen width divided by height.</summary>

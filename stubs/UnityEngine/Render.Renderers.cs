@@ -1,12 +1,10 @@
 // Stand-in for the Unity engine, written for this project; not the engine.
-using System;
 
 namespace UnityEngine
 {
     public enum SpriteDrawMode
     {
         Simple = 0,
-        Sliced = 1,
         Tiled = 2
     }
 
@@ -15,7 +13,6 @@ namespace UnityEngine
     {
         [SerializeField] private bool m_Enabled = true;
         [SerializeField] private int m_SortingOrder;
-        [SerializeField] private string m_SortingLayerName = "Default";
 
         public bool enabled
         {
@@ -27,12 +24,6 @@ namespace UnityEngine
         {
             get { return m_SortingOrder; }
             set { m_SortingOrder = value; }
-        }
-
-        public string sortingLayerName
-        {
-            get { return m_SortingLayerName; }
-            set { m_SortingLayerName = value ?? "Default"; }
         }
     }
 
@@ -111,53 +102,12 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        [SerializeField] private float m_Time = 5f;
-        [SerializeField] private bool m_Emitting = true;
         [SerializeField] private float m_StartWidth = 1f;
-        [SerializeField] private float m_EndWidth = 1f;
-        [SerializeField] private Color m_StartColor = Color.white;
-        [SerializeField] private Color m_EndColor = Color.white;
-
-        /// <summary>Seconds a trail point lives.</summary>
-        public float time
-        {
-            get { return m_Time; }
-            set { m_Time = value; }
-        }
-
-        public bool emitting
-        {
-            get { return m_Emitting; }
-            set { m_Emitting = value; }
-        }
 
         public float startWidth
         {
             get { return m_StartWidth; }
             set { m_StartWidth = value; }
-        }
-
-        public float endWidth
-        {
-            get { return m_EndWidth; }
-            set { m_EndWidth = value; }
-        }
-
-        public Color startColor
-        {
-            get { return m_StartColor; }
-            set { m_StartColor = value; }
-        }
-
-        public Color endColor
-        {
-            get { return m_EndColor; }
-            set { m_EndColor = value; }
-        }
-
-        /// <summary>Removes the trail's points; there are none to remove here.</summary>
-        public void Clear()
-        {
         }
     }
 
@@ -166,7 +116,6 @@ namespace UnityEngine
     {
         [SerializeField] private string m_Text = "";
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private int m_FontSize;
         [SerializeField] private float m_CharacterSize = 1f;
 
         public string text
@@ -181,13 +130,6 @@ namespace UnityEngine
             set { m_Color = value; }
         }
 
-        /// <summary>0 means the font's default size.</summary>
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
-        }
-
         public float characterSize
         {
             get { return m_CharacterSize; }
@@ -198,19 +140,12 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private float m_Intensity = 1f;
         [SerializeField] private float m_Range = 10f;
 
         public Color color
         {
             get { return m_Color; }
             set { m_Color = value; }
-        }
-
-        public float intensity
-        {
-            get { return m_Intensity; }
-            set { m_Intensity = Math.Max(0f, value); }
         }
 
         public float range

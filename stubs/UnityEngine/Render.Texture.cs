@@ -6,8 +6,7 @@ namespace UnityEngine
     public enum FilterMode
     {
         Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Bilinear = 1
     }
 
     /// <summary>Base of textures: a size and a filter mode, nothing is drawn.</summary>
@@ -105,9 +104,6 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         private Texture2D spriteTexture;
-        private Rect spriteRect;
-        private Vector2 spritePivot;
-        private float spritePixelsPerUnit = 100f;
 
         private Sprite()
         {
@@ -116,22 +112,6 @@ namespace UnityEngine
         public Texture2D texture
         {
             get { return spriteTexture; }
-        }
-
-        public Rect rect
-        {
-            get { return spriteRect; }
-        }
-
-        /// <summary>Pivot in pixels from the rect's bottom-left corner.</summary>
-        public Vector2 pivot
-        {
-            get { return spritePivot; }
-        }
-
-        public float pixelsPerUnit
-        {
-            get { return spritePixelsPerUnit; }
         }
 
         /// <summary>Creates a sprite; the pivot is given as a fraction of the rect (0..1).</summary>
@@ -143,9 +123,6 @@ namespace UnityEngine
             }
             var sprite = new Sprite();
             sprite.spriteTexture = texture;
-            sprite.spriteRect = rect;
-            sprite.spritePivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            sprite.spritePixelsPerUnit = pixelsPerUnit;
             return sprite;
         }
     }

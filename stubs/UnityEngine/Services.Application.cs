@@ -40,11 +40,6 @@ namespace UnityEngine
             get { return Path.GetDirectoryName(Path.GetFullPath(Resources.Folder).TrimEnd(Path.DirectorySeparatorChar)); }
         }
 
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         // Stand-in only: true once Quit has been called; the host ends its run when it sees it.
         public static bool QuitRequested { get; private set; }
 

@@ -14,48 +14,15 @@ namespace UnityEngine
             Write("Log", message);
         }
 
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Write("Warning", message);
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
         public static void LogError(object message)
         {
             StandIn.RecordError(Write("Error", message));
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
         }
 
         public static void LogException(Exception exception)
         {
             Write("Exception", exception);
             StandIn.RecordError(exception == null ? "Null" : exception.GetType().Name + ": " + exception.Message);
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true)
-        {
         }
 
         private static string Write(string level, object message)

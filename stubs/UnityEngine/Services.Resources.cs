@@ -7,11 +7,10 @@ using System.Text;
 
 namespace UnityEngine
 {
-    /// <summary>The text or bytes of a non-image file under Resources.</summary>
+    /// <summary>The text of a non-image file under Resources.</summary>
     public class TextAsset : Object
     {
         private readonly string assetText;
-        private readonly byte[] assetBytes;
 
         public TextAsset()
             : this("")
@@ -21,23 +20,16 @@ namespace UnityEngine
         public TextAsset(string text)
         {
             assetText = text ?? "";
-            assetBytes = Encoding.UTF8.GetBytes(assetText);
         }
 
         internal TextAsset(byte[] bytes)
         {
-            assetBytes = bytes;
             assetText = Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
         }
 
         public string text
         {
             get { return assetText; }
-        }
-
-        public byte[] bytes
-        {
-            get { return (byte[])assetBytes.Clone(); }
         }
 
         public override string ToString()

@@ -9,18 +9,11 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
 
         public virtual Color color
         {
             get { return m_Color; }
             set { m_Color = value; }
-        }
-
-        public virtual bool raycastTarget
-        {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
         }
 
         /// <summary>
@@ -32,29 +25,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
+    public class Image : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get { return m_Maskable; }
-            set { m_Maskable = value; }
-        }
-    }
-
-    public class Image : MaskableGraphic
-    {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
         [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Type m_Type = Type.Simple;
         [SerializeField] private bool m_PreserveAspect;
         [SerializeField] private float m_FillAmount = 1f;
 
@@ -62,12 +35,6 @@ namespace UnityEngine.UI
         {
             get { return m_Sprite; }
             set { m_Sprite = value; }
-        }
-
-        public Type type
-        {
-            get { return m_Type; }
-            set { m_Type = value; }
         }
 
         public bool preserveAspect

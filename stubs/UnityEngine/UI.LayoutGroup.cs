@@ -17,22 +17,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
-        [SerializeField] private float m_Spacing;
-
-        public float spacing
-        {
-            get { return m_Spacing; }
-            set { m_Spacing = value; }
-        }
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    public class HorizontalLayoutGroup : LayoutGroup
     {
     }
 }

@@ -22,9 +22,6 @@ namespace UnityEngine.UI
             set { m_Interactable = value; }
         }
 
-        protected bool isPointerInside { get; set; }
-        protected bool isPointerDown { get; set; }
-
         public virtual bool IsInteractable()
         {
             return m_Interactable;
@@ -32,30 +29,18 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerDown(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left)
-            {
-                return;
-            }
-            isPointerDown = true;
         }
 
         public virtual void OnPointerUp(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left)
-            {
-                return;
-            }
-            isPointerDown = false;
         }
 
         public virtual void OnPointerEnter(PointerEventData eventData)
         {
-            isPointerInside = true;
         }
 
         public virtual void OnPointerExit(PointerEventData eventData)
         {
-            isPointerInside = false;
         }
     }
 
@@ -74,7 +59,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return m_OnClick; }
-            set { m_OnClick = value; }
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -108,18 +92,12 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged
         {
             get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         public bool isOn
         {
             get { return m_IsOn; }
             set { Set(value, true); }
-        }
-
-        public void SetIsOnWithoutNotify(bool value)
-        {
-            Set(value, false);
         }
 
         private void Set(bool value, bool sendCallback)

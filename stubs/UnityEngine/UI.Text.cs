@@ -6,13 +6,7 @@ namespace UnityEngine
     {
         UpperLeft,
         UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        LowerCenter
     }
 }
 
@@ -21,11 +15,9 @@ namespace UnityEngine.UI
     /// <summary>
     /// A UI text: keeps its string and style; renders nothing.
     /// </summary>
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] private string m_Text = "";
-        [SerializeField] private int m_FontSize = 14;
-        [SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
 
         public Text()
         {
@@ -39,18 +31,6 @@ namespace UnityEngine.UI
         {
             get { return m_Text; }
             set { m_Text = value ?? ""; }
-        }
-
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
-        }
-
-        public TextAnchor alignment
-        {
-            get { return m_Alignment; }
-            set { m_Alignment = value; }
         }
     }
 }
