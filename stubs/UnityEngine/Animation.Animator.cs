@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// The state of an animator layer. The stand-in plays no animations, so the state matches no
-    /// name or tag and has no length.
+    /// name and has no length.
     /// </summary>
     public struct AnimatorStateInfo
     {
@@ -15,17 +15,7 @@ namespace UnityEngine
             get { return 0f; }
         }
 
-        public float normalizedTime
-        {
-            get { return 0f; }
-        }
-
         public bool IsName(string name)
-        {
-            return false;
-        }
-
-        public bool IsTag(string tag)
         {
             return false;
         }
@@ -33,7 +23,7 @@ namespace UnityEngine
 
     /// <summary>
     /// Keeps bool, float, int and trigger parameters as they are set; no states, transitions or
-    /// clips. A trigger stays set until ResetTrigger, as nothing consumes it. Parameters are
+    /// clips. A trigger stays set, as nothing consumes it. Parameters are
     /// runtime state: an Instantiate copy starts with none.
     /// Animation events are clip data (an Instantiate copy keeps them): each follows a trigger, or
     /// the state that plays at once, and calls its function by name on the object once its time
@@ -49,7 +39,6 @@ namespace UnityEngine
             public float time;
         }
 
-        [SerializeField] private bool m_KeepAnimatorControllerStateOnDisable;
         [SerializeField] private List<ClipEvent> clipEvents = new List<ClipEvent>();
 
         [NonSerialized] private List<(ClipEvent clipEvent, float start)> pendingEvents = new List<(ClipEvent, float)>();
@@ -60,20 +49,6 @@ namespace UnityEngine
         [NonSerialized] private Dictionary<string, int> ints = new Dictionary<string, int>();
         [NonSerialized] private HashSet<string> triggersSet = new HashSet<string>();
         [NonSerialized] private Dictionary<string, int> triggerCounts = new Dictionary<string, int>();
-        [NonSerialized] private Dictionary<string, int> layerIndices = new Dictionary<string, int> { { "Base Layer", 0 } };
-        [NonSerialized] private float playbackSpeed = 1f;
-
-        public float speed
-        {
-            get { return playbackSpeed; }
-            set { playbackSpeed = value; }
-        }
-
-        public bool keepAnimatorControllerStateOnDisable
-        {
-            get { return m_KeepAnimatorControllerStateOnDisable; }
-            set { m_KeepAnimatorControllerStateOnDisable = value; }
-        }
 
         public void SetBool(string name, bool value)
         {
@@ -96,26 +71,9 @@ namespace UnityEngine
             floats[name] = value;
         }
 
-        public void SetFloat(string name, float value, float dampTime, float deltaTime)
-        {
-            floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            return floats.TryGetValue(name, out value) ? value : 0f;
-        }
-
         public void SetInteger(string name, int value)
         {
             ints[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            int value;
-            return ints.TryGetValue(name, out value) ? value : 0;
         }
 
         public void SetTrigger(string name)
@@ -152,12 +110,7 @@ namespace UnityEngine
                 Play("");
             foreach (var pending in pendingEvents.ToArray())
                 if (Time.time - pending.start >= pending.clipEvent.time && pendingEvents.Remove(pending))
-                    SendMessage(pending.clipEvent.function);
-        }
-
-        public void ResetTrigger(string name)
-        {
-            triggersSet.Remove(name);
+                    gameObject.SendMessage(pending.clipEvent.function);
         }
 
         // Stand-in only: how many times SetTrigger(name) was called, so tests can see an animation was asked for.
@@ -170,27 +123,6 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             return new AnimatorStateInfo();
-        }
-
-        /// <summary>Index of a layer by name: "Base Layer" is 0, other names get the next free index.</summary>
-        public int GetLayerIndex(string layerName)
-        {
-            int index;
-            if (!layerIndices.TryGetValue(layerName, out index))
-            {
-                index = layerIndices.Count;
-                layerIndices[layerName] = index;
-            }
-            return index;
-        }
-
-        /// <summary>Returns the animator to its default state: parameters are cleared.</summary>
-        public void Rebind()
-        {
-            bools.Clear();
-            floats.Clear();
-            ints.Clear();
-            triggersSet.Clear();
         }
     }
 }

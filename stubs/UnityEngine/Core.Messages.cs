@@ -94,12 +94,6 @@ namespace UnityEngine
                 target.StartCoroutine(routine);
         }
 
-        internal static object Call(MonoBehaviour target, string name, object value)
-        {
-            MethodInfo method = Pick(Find(target.GetType(), name), value);
-            return method == null ? null : Invoke(target, method, value);
-        }
-
         static object Invoke(MonoBehaviour target, MethodInfo method, object value)
         {
             try

@@ -44,7 +44,7 @@ namespace UnityEngine
             Vector2 delta = end - start;
             float length = delta.magnitude;
             Vector2 direction = length > 0f ? delta / length : Vector2.zero;
-            return Cast(start, direction, length, length, layerMask);
+            return Cast(start, direction, length, layerMask);
         }
 
         /// <summary>The nearest collider on the ray from origin along direction, within distance, on the layers of layerMask.</summary>
@@ -53,14 +53,14 @@ namespace UnityEngine
             float length = direction.magnitude;
             Vector2 unit = length > 0f ? direction / length : Vector2.zero;
             float maxDistance = float.IsNaN(distance) || distance < 0f ? 0f : distance;
-            return Cast(origin, unit, maxDistance, float.IsInfinity(maxDistance) ? 0f : maxDistance, layerMask);
+            return Cast(origin, unit, maxDistance, layerMask);
         }
 
         /// <summary>
         /// Tests the ray origin + direction * t, 0 &lt;= t &lt;= maxDistance (direction unit length, or zero for a point
-        /// test) against every live enabled collider on the mask; fractionBase is the length the fraction is taken of.
+        /// test) against every live enabled collider on the mask.
         /// </summary>
-        static RaycastHit2D Cast(Vector2 origin, Vector2 direction, float maxDistance, float fractionBase, int layerMask)
+        static RaycastHit2D Cast(Vector2 origin, Vector2 direction, float maxDistance, int layerMask)
         {
             RaycastHit2D best = new RaycastHit2D();
             float bestDistance = float.PositiveInfinity;
@@ -69,15 +69,14 @@ namespace UnityEngine
                 if (!Queryable(collider, layerMask))
                     continue;
                 Shape2D shape = collider.WorldShape();
-                if (!CastShape(shape, origin, direction, maxDistance, out float distance, out Vector2 normal, out bool inside))
+                if (!CastShape(shape, origin, direction, maxDistance, out float distance, out bool inside))
                     continue;
                 if (inside && !startInColliders)
                     continue;
                 if (distance < bestDistance)
                 {
                     bestDistance = distance;
-                    best = new RaycastHit2D(collider, origin + direction * distance, normal, distance,
-                        fractionBase > 0f ? distance / fractionBase : 0f);
+                    best = new RaycastHit2D(collider, origin + direction * distance);
                 }
             }
             return best;
@@ -97,18 +96,17 @@ namespace UnityEngine
         }
 
         static bool CastShape(Shape2D shape, Vector2 origin, Vector2 direction, float maxDistance,
-            out float distance, out Vector2 normal, out bool inside)
+            out float distance, out bool inside)
         {
             distance = 0f;
-            normal = -direction;
             inside = false;
             if (shape.isCircle)
-                return CastCircle(shape.center, shape.radius, origin, direction, maxDistance, ref distance, ref normal, ref inside);
-            return CastOutline(shape.points, shape.closed, origin, direction, maxDistance, ref distance, ref normal, ref inside);
+                return CastCircle(shape.center, shape.radius, origin, direction, maxDistance, ref distance, ref inside);
+            return CastOutline(shape.points, shape.closed, origin, direction, maxDistance, ref distance, ref inside);
         }
 
         static bool CastCircle(Vector2 center, float radius, Vector2 origin, Vector2 direction, float maxDistance,
-            ref float distance, ref Vector2 normal, ref bool inside)
+            ref float distance, ref bool inside)
         {
             Vector2 m = origin - center;
             float c = m.sqrMagnitude - radius * radius;
@@ -131,12 +129,11 @@ namespace UnityEngine
             if (t > maxDistance)
                 return false;
             distance = t;
-            normal = (origin + direction * t - center).normalized;
             return true;
         }
 
         static bool CastOutline(Vector2[] points, bool closed, Vector2 origin, Vector2 direction, float maxDistance,
-            ref float distance, ref Vector2 normal, ref bool inside)
+            ref float distance, ref bool inside)
         {
             if (points == null || points.Length == 0)
                 return false;
@@ -174,8 +171,6 @@ namespace UnityEngine
                     continue;
                 best = t;
                 found = true;
-                Vector2 n = new Vector2(e.y, -e.x).normalized;
-                normal = Vector2.Dot(n, direction) > 0f ? -n : n;
             }
             if (found)
                 distance = best;
@@ -286,17 +281,11 @@ namespace UnityEngine
     {
         Collider2D m_Collider;
         Vector2 m_Point;
-        Vector2 m_Normal;
-        float m_Distance;
-        float m_Fraction;
 
-        internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance, float fraction)
+        internal RaycastHit2D(Collider2D collider, Vector2 point)
         {
             m_Collider = collider;
             m_Point = point;
-            m_Normal = normal;
-            m_Distance = distance;
-            m_Fraction = fraction;
         }
 
         /// <summary>The collider hit; null when nothing was hit.</summary>
