@@ -23,7 +23,7 @@ public class Alchemy : InteractableWindow<AlchemyTable>
 	AlchemyRecipeConfirmationPanel craftPanel;
 	AlchemyPotion selectedPotion;
 	AlchemyPotionRank selectedPotionRank;
-	List<AlchemyPotionStatus> potionStatuses;
+	List<AlchemyPotionStatus> potionStatuses = new List<AlchemyPotionStatus>();
 	List<AlchemyPotionEntry> potionEntries;
 	Player player;
 
@@ -47,8 +47,7 @@ public class Alchemy : InteractableWindow<AlchemyTable>
 		// from the save.
 		LoadFromMemoryCard();
 		InstantiatePotionEntries();
-		// Adding zero only draws the progress bar from the loaded skill; the bar is not drawn when
-		// skill is already at the cap.
+		// Adding zero only draws the progress bar from the loaded skill.
 		IncrementSkillValue(0);
 		potionInfo.OnRankButtonClicked(PotionRankButtonClicked);
 		learnPanel.OnClicked(LearnPotionButtonClicked);
@@ -295,9 +294,9 @@ public class Alchemy : InteractableWindow<AlchemyTable>
 	void IncrementSkillValue(int amount)
 	{
 		var maxSkill = GetRequiredSkillValue(maxAlchemyPotionRank);
-		// Once the cap is reached, gains are ignored and the bar is no longer redrawn; an
-		// overshoot is clamped to the cap.
-		if (skill < maxSkill)
+		// At the cap, gains are ignored and the bar shows the cap; an overshoot is clamped to the
+		// cap.
+		if (skill <= maxSkill)
 		{
 			skill += amount;
 			if (skill > maxSkill)

@@ -23,8 +23,9 @@ public abstract class BackgroundItemSlot<T>: ItemSlot<T> where T: Item {
     public virtual void SetBackgroundItem (T backgroundItem) {
         this.backgroundItem = backgroundItem;
         if (backgroundItem == null) {
-            // A null background also clears the real item.
+            // A null background also clears the real item, and the old background's icon.
             ClearItem();
+            backgroundItemIcon.ClearItem();
         }
         else {
             backgroundItemIcon.SetItem(backgroundItem);

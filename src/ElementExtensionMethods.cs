@@ -61,6 +61,7 @@ public static class ElementExtensionMethods
             case Element.Shadow: return Element.Water;
             case Element.Spirit: return Element.Shadow;
             case Element.Fire: return Element.Spirit;
+            case Element.Void: return Element.Fire;
         }
 
         return Element.Nature;

@@ -66,9 +66,8 @@ public class EquipmentComparer : MonoBehaviour
 			Equipment equippedItem = player.GetEquippedItem(comparableSlot);
 			if (equippedItem != null)
 			{
-				// An off-hand adds the running total to itself, doubling it instead of adding its
-				// own dps.
-				num += ((equippedItem.equipmentSlot == EquipmentSlot.OffHand) ? num : EquipmentFactory.TryGetDps(equippedItem));
+				// An off-hand item adds no dps.
+				num += ((equippedItem.equipmentSlot == EquipmentSlot.OffHand) ? 0f : EquipmentFactory.TryGetDps(equippedItem));
 				attributes += equippedItem.GetAttributes();
 				if (equippedItem.equipmentSlot == EquipmentSlot.MainHand)
 				{

@@ -11,7 +11,7 @@ public class ItemIconCostume : ItemIcon
     {
         base.Awake();
 
-        costumeIcon = transform.Find("CostumeIcon").GetComponent<CostumeIcon>();
+        costumeIcon = transform.Find("CostumeIcon")?.GetComponent<CostumeIcon>();
     }
 
     public override void SetItem(Item item)
@@ -33,7 +33,7 @@ public class ItemIconCostume : ItemIcon
         {
             if (item != null)
             {
-                // A non-equipment item leaves the badge's visibility unchanged.
+                // A non-equipment item hides the badge.
                 if (item is Equipment)
                 {
                     Equipment equipment = (Equipment)item;
@@ -42,6 +42,10 @@ public class ItemIconCostume : ItemIcon
                     {
                         costumeIcon.SetRarity(equipment.costume.rarity);
                     }
+                }
+                else
+                {
+                    costumeIcon.SetVisible(false);
                 }
             }
             else

@@ -64,19 +64,26 @@ public class ItemSpawner : Spawner
 	public void Spawn(int level, Vector2 position, ItemSpawnType spawnType, Action<ItemSpawnerParameters> modifySpawnParameters = null)
 	{
 		// Parameters are shared and reset on every call, so each spawn starts from the base odds
-		// plus only its own modifiers.
-		UpdateSpawnParameters(spawnType);
-		if (modifySpawnParameters != null)
+		// plus only its own modifiers, and sets them again before each throw in case another
+		// spawn has set them since.
+		Action setSpawnParameters = delegate
 		{
-			modifySpawnParameters(parameters);
-		}
+			UpdateSpawnParameters(spawnType);
+			if (modifySpawnParameters != null)
+			{
+				modifySpawnParameters(parameters);
+			}
+		};
+		setSpawnParameters();
 		// Items and coins run as two coroutines at once, each spread over the same duration.
 		StartCoroutine(SpawnMultiple(position, parameters.GetItemCount(), delegate
 		{
+			setSpawnParameters();
 			SpawnSingle(level, position);
 		}));
 		StartCoroutine(SpawnMultiple(position, parameters.GetCoinCount(level), delegate
 		{
+			setSpawnParameters();
 			SpawnSingle(level, position, ItemType.Coin);
 		}));
 		// Logged after the modifiers are applied, so it reflects this drop's odds.
@@ -111,8 +118,7 @@ public class ItemSpawner : Spawner
 
 	private void SpawnSingle(int level, Vector2 position, Func<Item> getItem)
 	{
-		// The item is rolled at throw time, so later spawns that reset the shared parameters can
-		// change the odds for items still queued.
+		// The item is rolled at throw time, from the shared parameters as they are then.
 		Item item = getItem();
 		if (item.itemType == ItemType.Equipment && ((Equipment)item).level == 1)
 		{
@@ -149,8 +155,8 @@ public class ItemSpawner : Spawner
 
 	public Item GetVendorItem(int level)
 	{
-		// Rewrites the shared parameters; a drop still running picks up the vendor odds from here
-		// on.
+		// Rewrites the shared parameters; a drop still running sets its own again before its next
+		// throw.
 		UpdateSpawnParameters(ItemSpawnType.Vendor);
 		return GetItem(level);
 	}

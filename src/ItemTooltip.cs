@@ -28,10 +28,9 @@ public class ItemTooltip : MonoBehaviour
     }
 
     public void SetItem(Item item){
-        this.item = item;
-
         // Clearing before the null check means a null item leaves the tooltip empty.
         Clear();
+        this.item = item;
         if(item == null){
             return;
         }

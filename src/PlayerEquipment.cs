@@ -416,7 +416,7 @@ public class PlayerEquipment : Window
 
             if (equipment != null)
             {
-                value += equipment.equipmentSlot == EquipmentSlot.OffHand ? value : EquipmentFactory.TryGetDps(GetEquippedItem(playerEquipmentSlot));
+                value += equipment.equipmentSlot == EquipmentSlot.OffHand ? 0 : EquipmentFactory.TryGetDps(GetEquippedItem(playerEquipmentSlot));
             }
         }
 

@@ -200,7 +200,8 @@ public class Slots : InteractableWindow<SlotMachine>
         // Closing is blocked from here until the result has been shown.
         EnableCloseButton(false);
 
-        stopButton.interactable = true;
+        // Nothing can stop before the wheels move, so the stop button waits for them.
+        stopButton.interactable = false;
 
         AudioSourceManager.Instance.PlayOneShot(spinSound);
         // Wheels only start moving after the lever animation finishes.
@@ -208,6 +209,7 @@ public class Slots : InteractableWindow<SlotMachine>
 
         foreach (var wheel in slotWheels)
             wheel.Spin(slotWheelSpeed.Next());
+        stopButton.interactable = true;
 
         StartCoroutine(AutoStopSequence());
 

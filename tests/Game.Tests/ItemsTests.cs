@@ -265,6 +265,8 @@ public class ItemsTests : GameTest
                     Assert.InRange(item.rarity, spawn.min, spawn.max);
             }
         }
+        // A block's drop thrown while the boss's food is still being thrown leaves the food its own kinds.
+        Assert.Equal(3, Drop(12, ItemSpawnType.EnemyBossFood, ItemSpawnType.DestructibleBlock).OfType<Food>().Count());
         Assert.Empty(StandIn.Errors);
     }
 
@@ -424,6 +426,17 @@ public class ItemsTests : GameTest
         Assert.Equal(NewGems(4).itemName + " (4)", Text(tooltip, "Name"));
         Assert.Equal(new[] { "Gem|", NewGems(1).GetTooltipDetails() + "|" }, Details(tooltip));
         Assert.Equal(0, panels.childCount);
+
+        // A two-hander is set against both hands in one panel: the main hand's damage, none from the off hand.
+        Weapon shield = NewWeapon(EquipmentSlot.OffHand, Rarity.Rare, 12, seed: 6);
+        Weapon staff = NewWeapon(EquipmentSlot.MainHand, Rarity.Rare, 12, seed: 7);
+        Carry(player, staff);
+        Find<PlayerEquipment>().SetItems(new Equipment[] { worn, null, null, null, null, null, axe, shield });
+        Exit(slots[2]);
+        Enter(slots[3]);
+        StandIn.Frame();
+        Assert.Equal(Entries(staff.GetAttributes() - axe.GetAttributes() - shield.GetAttributes(),
+            EquipmentFactory.TryGetDps(staff) - EquipmentFactory.TryGetDps(axe)), Rows(Assert.Single(panels.Cast<Transform>()), ""));
         Assert.Empty(StandIn.Errors);
     }
 
@@ -441,7 +454,8 @@ public class ItemsTests : GameTest
         Armor helm = NewArmor(EquipmentSlot.Head, Rarity.Epic, 12);
         Weapon staff = NewWeapon(EquipmentSlot.MainHand, Rarity.Rare, 12);
         Weapon shield = NewWeapon(EquipmentSlot.OffHand, Rarity.Rare, 12);
-        Carry(player, helm, staff, shield);
+        Weapon sword = NewWeapon(EquipmentSlot.OneHand, Rarity.Rare, 12);
+        Carry(player, helm, staff, shield, sword);
         Inventory inventory = Find<Inventory>();
         PlayerEquipment equipment = Find<PlayerEquipment>();
         Open(inventory);
@@ -487,6 +501,14 @@ public class ItemsTests : GameTest
         Assert.Equal(WeaponSpeed.Fast.GetValue(), player.combat.basicAbilityCooldown.duration);
         Assert.Same(shield.sprite, Worn(player, "Hands/LeftHand/OffHand"));
         Assert.Null(Worn(player, "Hands/RightHand/MainHand"));
+
+        // A one-hander beside the off-hand item: the damage shown counts the weapon once and the off hand not at all.
+        slots[3].Click();
+        Slot(equipment, PlayerEquipmentSlot.MainHand).Click();
+        StandIn.Frame();
+        ScaledAttributes stats = player.GetModifiedAttributes();
+        float damage = (player.BaseDamagePerSecond + EquipmentFactory.TryGetDps(sword) + stats.GetValue(AttributeType.Power)) * (1 + stats.GetValue(AttributeType.Crit));
+        Assert.Equal(damage.ToString("0.#"), Text(equipment, "Window/Panel/BottomPanel/WeaponInfo/LeftValuePanel/DamageText"));
         Assert.Empty(StandIn.Errors);
     }
 
@@ -569,6 +591,18 @@ public class ItemsTests : GameTest
         Assert.Same(rare.Costume, helm.costume);
         Assert.Same(rare.Costume.sprite, helm.ActiveSprite);
         StandIn.Run(3f);
+
+        // A bag slot shows the costume's badge, and hides it for a gem swapped into the helm's place.
+        panel.Find("MiddlePanel/EquipmentPanel/EquipmentSlot").GetComponent<CostumeEquipmentSlot>().Click();
+        InventorySlot[] bag = Slots(Find<Inventory>());
+        bag[0].Click();
+        GameObject badge = bag[0].transform.Find("ItemIcon/CostumeIcon/IconImage").gameObject;
+        Assert.True(badge.activeSelf);
+        Carry(player, NewGems(2));
+        bag[1].Click();
+        bag[0].Click();
+        Assert.Same(helm, Cursor.Instance.GetSelectedItem());
+        Assert.False(badge.activeSelf);
         GameManager.Instance.SaveToMemoryCard();
         Assert.Equal(new[] { rare.Costume.saveData.spriteName }, character.costumeUnlocks[EquipmentSlot.Head].Select(c => c.spriteName));
 

@@ -296,6 +296,8 @@ public class TownTests : GameTest
             wheel.SetSlotIcons(Enumerable.Repeat(coin, 12).ToList());
         spin.Click();
         Assert.Equal("2/1", Text(slots, "Window/Panel/TextPanel/CreditPanel/ValueText"));
+        // Stop pressed while the lever is pulled does nothing; once the wheels spin it stops the first.
+        Button(slots, "ButtonPanel/StopButton").Click();
         Assert.True(StandIn.RunUntil(() => wheels.All(w => w.Spinning), 5f));
         Button(slots, "ButtonPanel/StopButton").Click();
         Assert.True(wheels[0].Stopped && !wheels[1].Stopped);
