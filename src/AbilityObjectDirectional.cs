@@ -11,7 +11,7 @@ public abstract class AbilityObjectDirectional : AbilityObjectCollider {
     public void SetDirection(Vector2 direction) {
         this.direction = direction;
         // Flips vertically when facing left so the sprite isn't upside down after rotating.
-        if (transform.localScale.y != Mathf.Sign(direction.x)) {
+        if (Mathf.Sign(transform.localScale.y) != Mathf.Sign(direction.x)) {
             transform.localScale = Vector3.Scale(transform.localScale, flipScaleVertical);
         }
         transform.localRotation = Quaternion.AngleAxis(Mathf.Atan2(

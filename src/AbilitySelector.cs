@@ -211,9 +211,12 @@ public class AbilitySelector : InteractableWindow<AbilitySelectorOrb>
 		return playerAbilitySlots.Where(slot => slot.Ability != null).Select(slot => slot.Ability).ToArray();
 	}
 
+	/// <summary>
+	/// One name per slot, null for an empty one, so loading by position fills the same slots.
+	/// </summary>
 	string[] GetPlayerAbilityNames()
 	{
-		return GetPlayerAbilities().Select(ability => ability.abilityName).ToArray();
+		return playerAbilitySlots.Select(slot => slot.Ability != null ? slot.Ability.abilityName : null).ToArray();
 	}
 
 	bool PlayerSelectedAnyAbility()

@@ -61,8 +61,8 @@ public class BeamVisual : MonoBehaviour
     }
 
     /// <summary>
-    /// Only direct children are collected; deeper descendants are not resized. A child without a
-    /// ParticleSystem adds null, which SetLength would then dereference.
+    /// Only direct children with a ParticleSystem are collected; deeper descendants are not
+    /// resized.
     /// </summary>
     private List<ParticleSystem> GetAllParticles(ParticleSystem particleSystem)
     {
@@ -70,7 +70,11 @@ public class BeamVisual : MonoBehaviour
         List<ParticleSystem> allParticles = findParticles;
         foreach (Transform child in particleSystem.transform)
         {
-            allParticles.Add(child.GetComponent<ParticleSystem>());
+            ParticleSystem childParticleSystem = child.GetComponent<ParticleSystem>();
+            if (childParticleSystem != null)
+            {
+                allParticles.Add(childParticleSystem);
+            }
         }
         return allParticles;
     }

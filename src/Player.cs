@@ -348,7 +348,7 @@ public class Player : Character
             ability.effects = weaponGemEffects.GetAbilityEffects();
 
         // Combine offhand effects into mainhand ability
-        if (mainHandAbility != null && weapon != null && (weapon.equipmentSlot == EquipmentSlot.MainHand || weapon.attackType == WeaponAttackType.None))
+        if (mainHandAbility != null && ability != mainHandAbility && weapon != null && (weapon.equipmentSlot == EquipmentSlot.MainHand || weapon.attackType == WeaponAttackType.None))
             mainHandAbility.effects.AddRange(weaponGemEffects.GetAbilityEffects());
     }
 

@@ -65,13 +65,12 @@ public class ProgressBarTimed : ProgressBar
 
     private float GetProgressPercent()
     {
-        // With a target time of zero or less the percent stays at 0, so progressing never clears
-        // and the wait never ends.
+        // A target time of zero or less is full at once, which ends the wait.
         if (progressing && targetTime > 0)
         {
             return Mathf.Clamp(progressTime / targetTime, minPercent, maxPercent);
         }
-        return minPercent;
+        return targetTime > 0 ? minPercent : maxPercent;
     }
 
     private Color GetProgressColor(float percent)

@@ -95,9 +95,12 @@ public class QuestSlot : MonoBehaviour
         questPanel.gameObject.SetActive(HasQuest);
         informationText.gameObject.SetActive(!HasQuest);
 
-        // Raised even when clearing, which is how tracker entries learn the quest is gone and
-        // destroy themselves.
-        QuestSlotChanged();
+        // A new quest has been announced by SetQuestStatus; clearing is raised here, which is how
+        // tracker entries learn the quest is gone and destroy themselves.
+        if (!HasQuest)
+        {
+            QuestSlotChanged();
+        }
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -31,9 +32,10 @@ public class Settings : OverlayWindow
         // stored.
         if(MemoryCard.LoadedCharacter != null)
         {
-            // Setting isOn fires onValueChanged, so the listener added above also applies the
-            // saved vsync setting.
+            // Setting isOn fires onValueChanged only on a change, so the saved vsync setting is
+            // applied here as well.
             vsyncToggle.isOn = MemoryCard.LoadedCharacter.vsyncEnabled;
+            EnableVsync(vsyncToggle.isOn);
         }
     }
 
@@ -88,7 +90,14 @@ public class Settings : OverlayWindow
         Confirmation.Instance.Confirm("Returning to main menu", delegate
         {
             SetOpen(false);
-            StartCoroutine(GameManager.Instance.TransitionToMainMenu());
+            if (GameManager.Instance != null)
+            {
+                StartCoroutine(GameManager.Instance.TransitionToMainMenu());
+            }
+            else
+            {
+                StartCoroutine(SceneController.LoadAsync("MainMenu", LoadSceneMode.Single, false));
+            }
         });
     }
 
@@ -99,7 +108,10 @@ public class Settings : OverlayWindow
             Debug.Log("Exit Game");
 
             // Saved before quitting so the vsync choice and other state reach the memory card.
-            GameManager.Instance.SaveToMemoryCard();
+            if (GameManager.Instance != null)
+            {
+                GameManager.Instance.SaveToMemoryCard();
+            }
             Application.Quit();
         });
     }

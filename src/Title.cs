@@ -24,9 +24,11 @@ public class Title : SceneBase
     {
         if (Input.GetButtonDown("Attack"))
         {
-            // Stopping the sequence keeps it from starting a second scene load of its own.
+            // Stopping the sequence keeps it from starting a second scene load of its own, and
+            // disabling this keeps another press from starting one.
             StopCoroutine(titleSequence);
             StartCoroutine(SceneController.LoadAsync(nextSceneName, LoadSceneMode.Single, false));
+            enabled = false;
         }
     }
 
@@ -46,6 +48,7 @@ public class Title : SceneBase
 
         yield return StartCoroutine(animator.WaitForTrigger("MoveTitle", 0, 0.1f, 2));
 
+        enabled = false;
         StartCoroutine(SceneController.LoadAsync(nextSceneName, LoadSceneMode.Single, false));
     }
 }

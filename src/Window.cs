@@ -31,9 +31,10 @@ public abstract class Window : MonoBehaviour
 
 	private void CloseButtonClicked()
 	{
-		// Listeners are told before the window hides.
+		// Listeners are told before the window hides; one that closes it leaves nothing to do.
 		WindowClosed();
-		SetOpen( false );
+		if( IsOpen() )
+			SetOpen( false );
 	}
 
 	public virtual bool IsOpen()

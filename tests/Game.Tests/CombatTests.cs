@@ -496,7 +496,7 @@ public class CombatTests : GameTest
             StandIn.Frame();
             foreach (AbilityObject a in Object.FindObjectsOfType<AbilityObject>().Where(a => !seen.ContainsKey(a)))
                 seen[a] = a.name.Replace("(Clone)", "") + " " + a.Value + (Vector2.Distance(a.transform.position, player.transform.position) > 0.5f ? " ahead" : "")
-                    + (a.GetComponent<Rigidbody2D>()?.velocity.x > 10 ? " right" : "");
+                    + (a.GetComponent<Rigidbody2D>()?.velocity.x > 10 ? " right" : "") + (a.transform.localScale.y < 0 ? " upside down" : "");
         }
         Input.SetButton("Attack", false);
         StandIn.Frame();

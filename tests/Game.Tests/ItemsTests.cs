@@ -455,6 +455,7 @@ public class ItemsTests : GameTest
         Weapon staff = NewWeapon(EquipmentSlot.MainHand, Rarity.Rare, 12);
         Weapon shield = NewWeapon(EquipmentSlot.OffHand, Rarity.Rare, 12);
         Weapon sword = NewWeapon(EquipmentSlot.OneHand, Rarity.Rare, 12);
+        staff.gemSockets[0] = GemFactory.GetGem(Rarity.Epic, Element.Fire);
         Carry(player, helm, staff, shield, sword);
         Inventory inventory = Find<Inventory>();
         PlayerEquipment equipment = Find<PlayerEquipment>();
@@ -487,7 +488,8 @@ public class ItemsTests : GameTest
         Assert.Null(equipment.GetEquippedItem(PlayerEquipmentSlot.OffHand));
         Assert.Same(shield, slots[0].GetItem());
         Assert.Equal(WeaponSpeed.Slow.GetValue(), player.combat.basicAbilityCooldown.duration);
-        Assert.Contains(player.transform.Find("Abilities").GetComponentsInChildren<Ability>(), a => a.value == 2 + staff.damage);
+        Ability swing = Assert.Single(player.transform.Find("Abilities").GetComponentsInChildren<Ability>(), a => a.value == 2 + staff.damage);
+        Assert.Single(swing.effects);   // its gem's effect, once
         Assert.Same(staff.sprite, Worn(player, "Hands/RightHand/MainHand"));
         Assert.Null(Worn(player, "Hands/LeftHand/OffHand"));
 

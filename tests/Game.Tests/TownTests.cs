@@ -438,7 +438,8 @@ public class TownTests : GameTest
         available[1].Click();
         Assert.False(Shown(selector, "Window/Panel/LearnConfirmation"));
         GameManager.Instance.SaveToMemoryCard();
-        Assert.Equal(new[] { available[0].Ability.abilityName, available[2].Ability.abilityName }, MemoryCard.LoadedCharacter.abilities);
+        Assert.Equal(new[] { available[0].Ability.abilityName, available[2].Ability.abilityName }, MemoryCard.LoadedCharacter.abilities.Take(2));
+        Assert.All(MemoryCard.LoadedCharacter.abilities.Skip(2), Assert.Null);
 
         void Unlearn()
         {
@@ -454,6 +455,16 @@ public class TownTests : GameTest
         Assert.Equal(50, player.coins);
         GameManager.Instance.SaveToMemoryCard();
         Assert.Equal(2, MemoryCard.LoadedCharacter.abilityUnlearnCount);
+
+        // A later slot filled while an earlier one stays empty keeps its place when the character is played again.
+        chosen[1].Click();
+        Learn(0);
+        string learned = chosen[1].Ability.abilityName;
+        GameManager.Instance.SaveToMemoryCard();
+        Play(MemoryCard.LoadedCharacter);
+        chosen = At<Transform>(Find<AbilitySelector>(), "Window/Panel/SelectedAbilities").GetComponentsInChildren<AbilitySelectorSlot>(true);
+        Assert.Null(chosen[0].Ability);
+        Assert.Equal(learned, chosen[1].Ability.abilityName);
         Assert.Empty(StandIn.Errors);
     }
 
