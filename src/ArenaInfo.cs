@@ -23,8 +23,7 @@ public class ArenaInfo : MonoBehaviour {
 
     public void Reset() {
         SetWave(0);
-        // Passes the stored best, and SetWave only updates when above it, so this call does not
-        // change the best panel.
+        // Passes the stored best, which SetWave shows as it is not below the record.
         SetWave(MemoryCard.LoadedCharacter.bestArenaResults.wavesCleared, true);
         SetTime(0);
         SetTime(0, true);
@@ -34,8 +33,8 @@ public class ArenaInfo : MonoBehaviour {
         if (best == false) {
             waveInfo.SetValue(wave);
         } else {
-            // Best only moves when the new wave beats the saved record.
-            if (wave > MemoryCard.LoadedCharacter.bestArenaResults.wavesCleared) {
+            // Best only moves when the new wave reaches the saved record.
+            if (wave >= MemoryCard.LoadedCharacter.bestArenaResults.wavesCleared) {
                 bestWaveInfo.SetValue(wave);
             }
         }

@@ -165,6 +165,9 @@ public class ArenaResults : MonoBehaviour
 	{
 		if( onArenaButtonClicked != null )
 		{
+			// One click closes; the buttons wait for the next Show.
+			retryButton.interactable = false;
+			leaveButton.interactable = false;
 			yield return StartCoroutine( Close() );
 			// Fires only after the close animation finishes and current results are cleared.
 			onArenaButtonClicked();

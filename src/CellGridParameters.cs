@@ -15,7 +15,7 @@ public class CellGridParameters : GridParameters
     {
         if (useRandomSeed)
         {
-            seed = (UnityEngine.Random.value * UnityEngine.Time.time).ToString();
+            seed = UnityEngine.Random.value.ToString();
         }
         return seed.GetHashCode();
     }

@@ -37,8 +37,8 @@ public class Chain : MonoBehaviour
             HingeJoint2D linkHingeJoint = link.GetComponent<HingeJoint2D>();
             linkHingeJoint.connectedBody = GetLinkConnectedBody(i);
             // Each hinge sits on the link's side facing back toward the anchor, at anchorOffset
-            // from its centre.
-            linkHingeJoint.anchor = spawnDirection.Opposite().ToVector() * anchorOffset;
+            // from its centre; Direction.None lays the chain downward, as in GetLinkPosition.
+            linkHingeJoint.anchor = (spawnDirection == Direction.None ? Direction.Down : spawnDirection).Opposite().ToVector() * anchorOffset;
 
             links.Add(link);
         }

@@ -84,6 +84,8 @@ public class Grid : MonoBehaviour
         // World size of the whole grid, used to turn positions into 0..1 map coordinates.
         gridSize = new Vector2(parameters.columns * blockSize.x, parameters.rows * blockSize.y);
         blocks = new Block[parameters.columns, parameters.rows];
+        // Each texture replaced here and in Clear is destroyed, so reloading frees the old one.
+        Destroy(texture);
         texture = new Texture2D(parameters.columns, parameters.rows)
         {
             filterMode = FilterMode.Point,
@@ -111,6 +113,7 @@ public class Grid : MonoBehaviour
         }
         // Empty arrays rather than null, so later loops over blocks and texture see zero size.
         blocks = new Block[0, 0];
+        Destroy(texture);
         texture = new Texture2D(0, 0);
     }
 	

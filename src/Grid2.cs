@@ -26,15 +26,11 @@ public class CellNeighbors<T> : IEnumerable
     public T bottomRight;
     private List<T> neighbors;
 
-    public CellNeighbors()
-    {
-        // The list takes the field values at construction, which are defaults; later assignments
-        // to the fields don't show up when enumerating.
-        neighbors = new List<T>() { topLeft, top, topRight, left, right, bottomLeft, bottom, bottomRight };
-    }
-
     public IEnumerator GetEnumerator()
     {
+        // The list takes the field values when enumerating, so assignments after construction
+        // show up.
+        neighbors = new List<T>() { topLeft, top, topRight, left, right, bottomLeft, bottom, bottomRight };
         return neighbors.GetEnumerator();
     }
     public static int count = 8;

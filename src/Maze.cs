@@ -55,7 +55,7 @@ public class Maze : CellGrid
         if (parameters.generationMode == MazeGenerationMode.GridCells)
         {
             // Calculate max wall width
-            parameters.wallThickness = Mathf.Clamp(parameters.wallThickness, 0, ((parameters.columns - parameters.mazeColumns) / parameters.mazeColumns));
+            parameters.wallThickness = Mathf.Clamp(parameters.wallThickness, 0, ((parameters.columns - parameters.mazeColumns) / (parameters.mazeColumns + 1)));
 
             // Calculate cell size
             parameters.cellSize = (parameters.columns - ((parameters.mazeColumns + 1) * parameters.wallThickness)) / parameters.mazeColumns;

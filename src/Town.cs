@@ -34,7 +34,7 @@ public class Town : MonoBehaviour
     private List<TownInteractable> interactables;
 
     private BossVortexDoor bossDoor;
-    private List<DungeonPortalDoor> dungeonDoors;
+    private List<DungeonPortalDoor> dungeonDoors = new List<DungeonPortalDoor>();
 
     /// <summary>
     /// Every lookup here assumes the scene holds each listed object; a missing one throws in Awake
@@ -75,6 +75,8 @@ public class Town : MonoBehaviour
 
         // Cached because the arena door object can be deactivated later by SetInteractableStates.
         arenaDoorPosition = FindObjectOfType<ArenaDoor>().transform.position;
+        // The boss door is part of the scene, generated doors or not.
+        bossDoor = FindObjectOfType<BossVortexDoor>();
 
         // The grid is loaded before signs and doors are spawned into the scene.
         gridGenerator.Load(Zone.Town);
@@ -84,8 +86,7 @@ public class Town : MonoBehaviour
             GenerateSigns();
         }
 
-        // SetDoorStates iterates dungeonDoors and uses bossDoor, so with generateDoors off both
-        // stay null and entering the town throws.
+        // With generateDoors off the dungeon door list stays empty.
         if (generateDoors)
         {
             GenerateDoors();
@@ -113,8 +114,6 @@ public class Town : MonoBehaviour
     private void GenerateDoors()
     {
         Transform signsTransform = transform.Find("Doors");
-
-        bossDoor = FindObjectOfType<BossVortexDoor>();
 
         dungeonDoors = new List<DungeonPortalDoor>();
         // One door is spawned per standard element, placed by its entry in dungeonDoorPositions.

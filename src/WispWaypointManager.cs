@@ -46,8 +46,10 @@ public class WispWaypointManager : MonoBehaviour
             // happens and the tutorial ends.
             if (waypoint.State == TutorialWispWaypointState.Untriggered)
             {
-                waypoint.WispMoveToStartPosition();
+                // Activated first, so a waypoint that has not woken yet reads its start position in
+                // Awake before the wisp is sent there.
                 waypoint.gameObject.SetActive(true);
+                waypoint.WispMoveToStartPosition();
                 return;
             }
         }

@@ -214,7 +214,8 @@ public class ZoneTests : GameTest
     [Fact]
     public void ArenaDeathShowsResultsSavesBestsAndRetryAndLeaveWork()
     {
-        Player player = Play(zone: Zone.Arena);
+        // The saved best is one wave; this run clears one too.
+        Player player = Play(new CharacterSaveDataV3("Tester") { newGame = false, bestArenaResults = new ArenaResultsInfo(1) }, Zone.Arena);
         Stand(player);
         EnemySpawner spawner = Find<EnemySpawner>();
         Assert.True(StandIn.RunUntil(() => spawner.EnemyCount > 0, 20));
@@ -237,9 +238,14 @@ public class ZoneTests : GameTest
         Assert.Equal(best.score / 2, results.transform.Find("Window/Panel/RewardPanel/RewardCoins").GetComponent<PriceCoinDisplay>().GetValue());
         Assert.Equal(coins + best.score / 2, player.coins);
         Assert.True(player.Alive);
+        Assert.Equal("1", Text(Find<ArenaInfo>().transform.Find("Window/Panel/BestWaveInfoPanel/RightPanel/ValueText")));
 
+        Animator body = player.transform.Find("Body").GetComponent<Animator>();
+        int entries = body.GetTriggerCount("WoodDoorExit");
+        retry.Click();
         retry.Click();
         Assert.True(StandIn.RunUntil(() => NotificationText() == "Get Ready", 5));
+        Assert.Equal(entries + 1, body.GetTriggerCount("WoodDoorExit"));   // a second click retries no more
         Assert.True(StandIn.RunUntil(() => spawner.EnemyCount > 0, 20));
 
         Hit(player, 100000, Faction.Evil);
