@@ -66,8 +66,9 @@ public class EquipmentComparer : MonoBehaviour
 			Equipment equippedItem = player.GetEquippedItem(comparableSlot);
 			if (equippedItem != null)
 			{
-				// An off-hand item adds no dps.
-				num += ((equippedItem.equipmentSlot == EquipmentSlot.OffHand) ? 0f : EquipmentFactory.TryGetDps(equippedItem));
+				// Beside an off-hand item the main hand swings alone, at twice the dps that TryGetDps gives
+				// a one-hander: the off hand adds the main hand's dps once more.
+				num += ((equippedItem.equipmentSlot == EquipmentSlot.OffHand) ? num : EquipmentFactory.TryGetDps(equippedItem));
 				attributes += equippedItem.GetAttributes();
 				if (equippedItem.equipmentSlot == EquipmentSlot.MainHand)
 				{

@@ -416,7 +416,9 @@ public class PlayerEquipment : Window
 
             if (equipment != null)
             {
-                value += equipment.equipmentSlot == EquipmentSlot.OffHand ? 0 : EquipmentFactory.TryGetDps(GetEquippedItem(playerEquipmentSlot));
+                // Beside an off-hand item the main hand swings alone, at twice the dps that TryGetDps
+                // gives a one-hander: the off hand adds the main hand's dps once more.
+                value += equipment.equipmentSlot == EquipmentSlot.OffHand ? value : EquipmentFactory.TryGetDps(GetEquippedItem(playerEquipmentSlot));
             }
         }
 

@@ -427,7 +427,7 @@ public class ItemsTests : GameTest
         Assert.Equal(new[] { "Gem|", NewGems(1).GetTooltipDetails() + "|" }, Details(tooltip));
         Assert.Equal(0, panels.childCount);
 
-        // A two-hander is set against both hands in one panel: the main hand's damage, none from the off hand.
+        // A two-hander is set against both hands in one panel: beside an off-hand item the main hand counts twice.
         Weapon shield = NewWeapon(EquipmentSlot.OffHand, Rarity.Rare, 12, seed: 6);
         Weapon staff = NewWeapon(EquipmentSlot.MainHand, Rarity.Rare, 12, seed: 7);
         Carry(player, staff);
@@ -436,7 +436,7 @@ public class ItemsTests : GameTest
         Enter(slots[3]);
         StandIn.Frame();
         Assert.Equal(Entries(staff.GetAttributes() - axe.GetAttributes() - shield.GetAttributes(),
-            EquipmentFactory.TryGetDps(staff) - EquipmentFactory.TryGetDps(axe)), Rows(Assert.Single(panels.Cast<Transform>()), ""));
+            EquipmentFactory.TryGetDps(staff) - 2 * EquipmentFactory.TryGetDps(axe)), Rows(Assert.Single(panels.Cast<Transform>()), ""));
         Assert.Empty(StandIn.Errors);
     }
 
@@ -504,12 +504,12 @@ public class ItemsTests : GameTest
         Assert.Same(shield.sprite, Worn(player, "Hands/LeftHand/OffHand"));
         Assert.Null(Worn(player, "Hands/RightHand/MainHand"));
 
-        // A one-hander beside the off-hand item: the damage shown counts the weapon once and the off hand not at all.
+        // A one-hander beside the off-hand item swings alone: the damage shown counts the weapon twice.
         slots[3].Click();
         Slot(equipment, PlayerEquipmentSlot.MainHand).Click();
         StandIn.Frame();
         ScaledAttributes stats = player.GetModifiedAttributes();
-        float damage = (player.BaseDamagePerSecond + EquipmentFactory.TryGetDps(sword) + stats.GetValue(AttributeType.Power)) * (1 + stats.GetValue(AttributeType.Crit));
+        float damage = (player.BaseDamagePerSecond + 2 * EquipmentFactory.TryGetDps(sword) + stats.GetValue(AttributeType.Power)) * (1 + stats.GetValue(AttributeType.Crit));
         Assert.Equal(damage.ToString("0.#"), Text(equipment, "Window/Panel/BottomPanel/WeaponInfo/LeftValuePanel/DamageText"));
         Assert.Empty(StandIn.Errors);
     }
