@@ -133,12 +133,12 @@ public class ItemSpawner : Spawner
 	public ItemObject InstantiateItemObject(Item item)
 	{
 		// Parented to the spawner so Clear can destroy every spawned item.
-		ItemObject obj = UnityEngine.Object.Instantiate(GetItemObject(item.itemType), transform);
-		obj.SetVisualEffect(GetRarityEffect(item));
+		ItemObject itemObject = UnityEngine.Object.Instantiate(GetItemObject(item.itemType), transform);
+		itemObject.SetVisualEffect(GetRarityEffect(item));
 		// Started before the item is set so a new drop begins dormant.
-		obj.dormantCooldown.Trigger();
-		obj.SetItem(item);
-		return obj;
+		itemObject.dormantCooldown.Trigger();
+		itemObject.SetItem(item);
+		return itemObject;
 	}
 
 	public ItemObject InstantiateItemObject(Item item, Vector2 position)

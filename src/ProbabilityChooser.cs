@@ -13,14 +13,14 @@ public class ProbabilityChooser<ProbT, T> where ProbT : Probability<T>
 		float totalChance = GetTotalChance();
 		// Example: weights 1 and 3 give a range of 0 to 4, and a value of 2.5 picks the second
 		// entry.
-		float num = Random.value * totalChance;
+		float roll = Random.value * totalChance;
 		foreach (ProbT probability in probabilities)
 		{
-			if (num < probability.TotalChance)
+			if (roll < probability.TotalChance)
 			{
 				return probability.type;
 			}
-			num -= probability.TotalChance;
+			roll -= probability.TotalChance;
 		}
 		// Reached only if the list is empty or every weight is zero.
 		return default(T);
@@ -28,12 +28,12 @@ public class ProbabilityChooser<ProbT, T> where ProbT : Probability<T>
 
 	private float GetTotalChance()
 	{
-		float num = 0f;
+		float totalChance = 0f;
 		foreach (ProbT probability in probabilities)
 		{
-			num += probability.TotalChance;
+			totalChance += probability.TotalChance;
 		}
-		return num;
+		return totalChance;
 	}
 
 	public float GetChance(T type)

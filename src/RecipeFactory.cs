@@ -86,13 +86,13 @@ public static class RecipeFactory
 			ItemType recipe = ItemType.Recipe;
 			// Each sprite goes to the first recipe type whose lowercase name it contains; a second
 			// sprite for the same type makes Add throw.
-			foreach (Sprite obj in Resources.LoadAll<Sprite>(recipe.ToString()))
+			foreach (Sprite sprite in Resources.LoadAll<Sprite>(recipe.ToString()))
 			{
 				foreach (RecipeType recipeType in global::System.Enum.GetValues(typeof(RecipeType)))
 				{
-					if (obj.name.Contains(recipeType.ToString().ToLower()))
+					if (sprite.name.Contains(recipeType.ToString().ToLower()))
 					{
-						sprites.Add(recipeType, obj);
+						sprites.Add(recipeType, sprite);
 						break;
 					}
 				}

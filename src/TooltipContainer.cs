@@ -22,13 +22,13 @@ public class TooltipContainer : MonoBehaviour
 	/// </summary>
 	public void UpdateAlignment()
 	{
-		Vector3 vector = CameraController.Instance.WorldToViewportPoint(Mouse.GetPosition());
+		Vector3 viewportPoint = CameraController.Instance.WorldToViewportPoint(Mouse.GetPosition());
 		// Right half pivots on the right edge, so the tooltip opens leftwards; vertical pivot
 		// follows the pointer height.
-		rectTransform.pivot = new Vector2((vector.x > 0.5) ? 1 : 0, vector.y);
+		rectTransform.pivot = new Vector2((viewportPoint.x > 0.5) ? 1 : 0, viewportPoint.y);
 		// On the left side the carried item icon's width is skipped; y is offset half an icon
 		// down.
-		rectTransform.anchoredPosition = new Vector2((vector.x > 0.5) ? (0f - padding) : (selectedItemSize + padding), (0f - selectedItemSize) / 2f);
-		horizontalLayoutGroup.childAlignment = ((vector.y > 0.5) ? TextAnchor.UpperCenter : TextAnchor.LowerCenter);
+		rectTransform.anchoredPosition = new Vector2((viewportPoint.x > 0.5) ? (0f - padding) : (selectedItemSize + padding), (0f - selectedItemSize) / 2f);
+		horizontalLayoutGroup.childAlignment = ((viewportPoint.y > 0.5) ? TextAnchor.UpperCenter : TextAnchor.LowerCenter);
 	}
 }
