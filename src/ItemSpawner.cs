@@ -169,8 +169,7 @@ public class ItemSpawner : Spawner
 
 	private Item GetItem(int level)
 	{
-		ItemType type = parameters.itemTypeChooser.Roll();
-		return GetItem(level, type);
+		return GetItem(level, parameters.itemTypeChooser.Roll());
 	}
 
 	private Item GetItem(int level, ItemType itemType)
@@ -210,10 +209,9 @@ public class ItemSpawner : Spawner
 		// Reset before Modify, otherwise modifiers from the last spawn type would pile up.
 		parameters.Reset();
 		parameters.ItemSpawnType = spawnType;
-		ItemSpawnModifier[] array = spawnModifiers;
 		// Every modifier with a matching type is applied in array order, and later ones replace
 		// count overrides set by earlier ones.
-		foreach (ItemSpawnModifier itemSpawnModifier in array)
+		foreach (ItemSpawnModifier itemSpawnModifier in spawnModifiers)
 		{
 			if (itemSpawnModifier.spawnType == spawnType)
 			{
@@ -224,8 +222,7 @@ public class ItemSpawner : Spawner
 
 	private ItemObject GetItemObject(ItemType itemType)
 	{
-		ItemTypeObject[] array = itemObjects;
-		foreach (ItemTypeObject itemTypeObject in array)
+		foreach (ItemTypeObject itemTypeObject in itemObjects)
 		{
 			if (itemTypeObject.itemType == itemType)
 			{
@@ -250,8 +247,7 @@ public class ItemSpawner : Spawner
 		// Coins never get a rarity effect.
 		if (item.itemType != ItemType.Coin)
 		{
-			RarityEffect[] array = rarityEffects;
-			foreach (RarityEffect rarityEffect in array)
+			foreach (RarityEffect rarityEffect in rarityEffects)
 			{
 				if (item.rarity == rarityEffect.rarity)
 				{

@@ -83,10 +83,9 @@ public static class RecipeFactory
 	{
 		if (!spritesLoaded)
 		{
-			ItemType recipe = ItemType.Recipe;
 			// Each sprite goes to the first recipe type whose lowercase name it contains; a second
 			// sprite for the same type makes Add throw.
-			foreach (Sprite sprite in Resources.LoadAll<Sprite>(recipe.ToString()))
+			foreach (Sprite sprite in Resources.LoadAll<Sprite>(ItemType.Recipe.ToString()))
 			{
 				foreach (RecipeType recipeType in global::System.Enum.GetValues(typeof(RecipeType)))
 				{
