@@ -140,12 +140,12 @@ public class ItemSpawnerParameters
 	public int GetAverageItemCount()
 	{
 		// Average items times average stack size; truncation to int happens once, after both.
-		return (int)((float)ItemStackCount.AverageValueFloat() * ItemCount.AverageValueFloat() * modifiedItemCountScalar);
+		return (int)(ItemStackCount.AverageValueFloat() * ItemCount.AverageValueFloat() * modifiedItemCountScalar);
 	}
 
 	public int GetAverageCoinCount(int level)
 	{
-		return (int)(Mathf.Max(CoinCount.MinValue(), (float)CoinCount.AverageValueFloat() * Character.LevelPercent(level)) * modifiedCoinCountScalar);
+		return (int)(Mathf.Max(CoinCount.MinValue(), CoinCount.AverageValueFloat() * Character.LevelPercent(level)) * modifiedCoinCountScalar);
 	}
 
 	public float GetAverageSpawnValue(int level)
