@@ -54,7 +54,7 @@ public class MineralCombiner : GemCrafterPanel {
         if (mineral != null && mineral.CanCombine()) {
             Mineral combineMineral = MineralFactory.GetMineral(mineral.rarity + 1);
             // Ten input minerals are consumed per combine.
-            itemSlot.IncrementItemStackCount(-10);
+            itemSlot.IncrementItemStackCount(-Mineral.CountRequiredForCombination);
 
             if (outputSlot.IsEmpty()) {
                 outputSlot.SetItem(combineMineral);

@@ -13,12 +13,12 @@ public class Probability<T>
 
 	private const float DefaultChanceModifier = 1f;
 
-	private float chanceModifier = 1f;
+	private float chanceModifier = DefaultChanceModifier;
 
 	public void ResetChanceModifier()
 	{
 		modified = false;
-		chanceModifier = 1f;
+		chanceModifier = DefaultChanceModifier;
 	}
 
 	public void SetChanceModifier(float chanceModifier)

@@ -70,10 +70,10 @@ public class Weapon : Equipment
             return gem != null ? gem.GetColor() : Color.white;
         });
 
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < maxGemSocketsPerEquipment; i++)
             averageColor += gemSockets.Length > i ? getColor(gemSockets[i]) : Color.white;
 
-        averageColor /= 5f;
+        averageColor /= maxGemSocketsPerEquipment;
 
         return averageColor;
     }
