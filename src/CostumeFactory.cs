@@ -22,15 +22,15 @@ public static class CostumeFactory
 		{
 			LoadCostumes();
 		}
-		foreach (List<Costume> costume in costumes.Values)
+		foreach (List<Costume> slotCostumes in costumes.Values)
 		{
-			foreach (Costume item in costume)
+			foreach (Costume costume in slotCostumes)
 			{
 				// Matches by sprite name across all slots and rarities, so the first match wins if
 				// two sprites share a name.
-				if (item.sprite.name == spriteName)
+				if (costume.sprite.name == spriteName)
 				{
-					return item.sprite;
+					return costume.sprite;
 				}
 			}
 		}
@@ -57,27 +57,27 @@ public static class CostumeFactory
 		// values outside the enum.
 		foreach (EquipmentSlot slot in Enum.GetValues(typeof(EquipmentSlot)))
 		{
-			List<Costume> list = new List<Costume>();
+			List<Costume> slotCostumes = new List<Costume>();
 			foreach (Rarity rarity in Enum.GetValues(typeof(Rarity)))
 			{
 				// Path is Costume/<slot>/<rarity>; a missing folder yields an empty array, not an
 				// error.
 				Sprite[] sprites = Resources.LoadAll<Sprite>(GetSpritePath(slot, rarity));
-				list.AddRange(InitializeCostumes(sprites, rarity));
+				slotCostumes.AddRange(InitializeCostumes(sprites, rarity));
 			}
-			costumes.Add(slot, list);
+			costumes.Add(slot, slotCostumes);
 		}
 	}
 
 	private static List<Costume> InitializeCostumes(Sprite[] sprites, Rarity rarity)
 	{
-		List<Costume> list = new List<Costume>();
+		List<Costume> rarityCostumes = new List<Costume>();
 		foreach (Sprite spr in sprites)
 		{
 			// Every costume starts locked; only save data can unlock it.
-			list.Add(new Costume(spr, rarity, true));
+			rarityCostumes.Add(new Costume(spr, rarity, true));
 		}
-		return list;
+		return rarityCostumes;
 	}
 
 	private static string GetSpritePath(EquipmentSlot equipmentSlot, Rarity rarity)
@@ -100,13 +100,13 @@ public static class CostumeFactory
 				CostumeSaveData[] value = costumeUnlock.Value;
 				foreach (CostumeSaveData data in value)
 				{
-					foreach (Costume item in costumes[costumeUnlock.Key])
+					foreach (Costume costume in costumes[costumeUnlock.Key])
 					{
 						// Replaces the costume's save data object with the loaded one, matched by
 						// sprite name; unmatched entries are ignored.
-						if (item.IsMatch(data))
+						if (costume.IsMatch(data))
 						{
-							item.saveData = data;
+							costume.saveData = data;
 						}
 					}
 				}
@@ -124,20 +124,20 @@ public static class CostumeFactory
 		{
 			return;
 		}
-		Dictionary<EquipmentSlot, CostumeSaveData[]> dictionary = new Dictionary<EquipmentSlot, CostumeSaveData[]>();
+		Dictionary<EquipmentSlot, CostumeSaveData[]> costumeUnlocks = new Dictionary<EquipmentSlot, CostumeSaveData[]>();
 		// Iterates costumes without a null check, so this assumes a load has already happened.
 		foreach (KeyValuePair<EquipmentSlot, List<Costume>> slotCostumes in costumes)
 		{
-			List<CostumeSaveData> list = new List<CostumeSaveData>();
+			List<CostumeSaveData> unlockedCostumes = new List<CostumeSaveData>();
 			foreach (Costume costume in slotCostumes.Value)
 			{
 				if (!costume.Locked)
 				{
-					list.Add(costume.saveData);
+					unlockedCostumes.Add(costume.saveData);
 				}
 			}
-			dictionary.Add(slotCostumes.Key, list.ToArray());
+			costumeUnlocks.Add(slotCostumes.Key, unlockedCostumes.ToArray());
 		}
-		MemoryCard.LoadedCharacter.costumeUnlocks = dictionary;
+		MemoryCard.LoadedCharacter.costumeUnlocks = costumeUnlocks;
 	}
 }

@@ -57,15 +57,15 @@ public class Costumes : InteractableWindow<CostumeWardrobe>
 	protected override void Awake()
 	{
 		base.Awake();
-		Transform transform = windowPanel.Find("MiddlePanel");
-		equipmentPanel = transform.Find("EquipmentPanel");
-		progressPanel = transform.Find("ProgressPanel");
+		Transform middlePanel = windowPanel.Find("MiddlePanel");
+		equipmentPanel = middlePanel.Find("EquipmentPanel");
+		progressPanel = middlePanel.Find("ProgressPanel");
 		unlockApplyPanel = equipmentPanel.Find("UnlockApplyPanel");
 		equipmentSlot = equipmentPanel.Find("EquipmentSlot").GetComponent<CostumeEquipmentSlot>();
 		requiredCoins = unlockApplyPanel.Find("RequiredCoins").GetComponent<PriceCoinDisplay>();
 		unlockButton = unlockApplyPanel.Find("UnlockButton").GetComponent<Button>();
 		applyButton = unlockApplyPanel.Find("ApplyButton").GetComponent<Button>();
-		progressBar = transform.Find("ProgressPanel").Find("ProgressBar").GetComponent<ProgressBarTimed>();
+		progressBar = middlePanel.Find("ProgressPanel").Find("ProgressBar").GetComponent<ProgressBarTimed>();
 		costumeSlotScrollView = windowPanel.Find("ScrollView");
 		costumeSlotTransform = costumeSlotScrollView.Find("Viewport").Find("Content");
 		instructionsPanel = windowPanel.Find("InstructionsPanel");
@@ -191,13 +191,13 @@ public class Costumes : InteractableWindow<CostumeWardrobe>
 			return;
 		}
 		int costumePrice = GetCostumePrice(selectedCostumeSlot.Costume.rarity);
-		bool flag = player.CanAfford(costumePrice);
+		bool canAfford = player.CanAfford(costumePrice);
 		requiredCoins.SetValue(costumePrice);
-		requiredCoins.SetCanAfford(flag);
+		requiredCoins.SetCanAfford(canAfford);
 		requiredCoins.gameObject.SetActive(selectedCostumeSlot.Costume.Locked);
 		unlockButton.gameObject.SetActive(selectedCostumeSlot.Costume.Locked);
 		applyButton.gameObject.SetActive(!selectedCostumeSlot.Costume.Locked);
-		unlockButton.interactable = selectedCostumeSlot.Costume.Locked && flag;
+		unlockButton.interactable = selectedCostumeSlot.Costume.Locked && canAfford;
 		// Apply stays disabled while the selected costume is already on the item, compared by
 		// sprite.
 		applyButton.interactable = !selectedCostumeSlot.Costume.Locked && equipmentSlot.GetCostumeSprite() != selectedCostumeSlot.Costume.sprite;
@@ -219,11 +219,11 @@ public class Costumes : InteractableWindow<CostumeWardrobe>
 		{
 			costumeSlots.Clear();
 		}
-		foreach (Transform item in costumeSlotTransform)
+		foreach (Transform child in costumeSlotTransform)
 		{
 			// Destroy is deferred to the end of the frame, so the old slots stay as children until
 			// then.
-			Object.Destroy(item.gameObject);
+			Object.Destroy(child.gameObject);
 		}
 	}
 
@@ -239,11 +239,11 @@ public class Costumes : InteractableWindow<CostumeWardrobe>
 		}
 		foreach (Costume costume in CostumeFactory.GetCostumes(equipmentSlot.GetItem().equipmentSlot))
 		{
-			CostumeSlot component = Object.Instantiate(costumeSlot, costumeSlotTransform).GetComponent<CostumeSlot>();
-			component.Costume = costume;
-			component.OnClicked(CostumeSlotClicked);
-			component.SetRarityGlowColor(GetRarityGlowColor(costume));
-			costumeSlots.Add(component);
+			CostumeSlot costumeSlotInstance = Object.Instantiate(costumeSlot, costumeSlotTransform).GetComponent<CostumeSlot>();
+			costumeSlotInstance.Costume = costume;
+			costumeSlotInstance.OnClicked(CostumeSlotClicked);
+			costumeSlotInstance.SetRarityGlowColor(GetRarityGlowColor(costume));
+			costumeSlots.Add(costumeSlotInstance);
 		}
 	}
 

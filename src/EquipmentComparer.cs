@@ -22,9 +22,9 @@ public class EquipmentComparer : MonoBehaviour
 
 	public void Clear()
 	{
-		foreach (Transform item in panelsTransform)
+		foreach (Transform child in panelsTransform)
 		{
-			UnityEngine.Object.Destroy(item.gameObject);
+			UnityEngine.Object.Destroy(child.gameObject);
 		}
 	}
 
@@ -59,7 +59,7 @@ public class EquipmentComparer : MonoBehaviour
 
 	private void CompareCombined(Equipment equipment, List<PlayerEquipmentSlot> comparableSlots)
 	{
-		float num = 0f;
+		float equippedDps = 0f;
 		Attributes attributes = new Attributes(0, 0, 0, 0, 0);
 		foreach (PlayerEquipmentSlot comparableSlot in comparableSlots)
 		{
@@ -68,7 +68,7 @@ public class EquipmentComparer : MonoBehaviour
 			{
 				// Beside an off-hand item the main hand swings alone, at twice the dps that TryGetDps gives
 				// a one-hander: the off hand adds the main hand's dps once more.
-				num += ((equippedItem.equipmentSlot == EquipmentSlot.OffHand) ? num : EquipmentFactory.TryGetDps(equippedItem));
+				equippedDps += ((equippedItem.equipmentSlot == EquipmentSlot.OffHand) ? equippedDps : EquipmentFactory.TryGetDps(equippedItem));
 				attributes += equippedItem.GetAttributes();
 				if (equippedItem.equipmentSlot == EquipmentSlot.MainHand)
 				{
@@ -77,7 +77,7 @@ public class EquipmentComparer : MonoBehaviour
 				}
 			}
 		}
-		float dpsDifference = EquipmentFactory.TryGetDps(equipment) - num;
+		float dpsDifference = EquipmentFactory.TryGetDps(equipment) - equippedDps;
 		Attributes attributeDifference = equipment.GetAttributes() - attributes;
 		InstantiateEquipmentComparerPanel(attributeDifference, dpsDifference);
 	}
@@ -102,17 +102,17 @@ public class EquipmentComparer : MonoBehaviour
 
 	private void InstantiateEquipmentComparerPanel(Attributes attributeDifference, float dpsDifference)
 	{
-		EquipmentComparerPanel component = UnityEngine.Object.Instantiate(panel, panelsTransform).GetComponent<EquipmentComparerPanel>();
-		component.TryAddEntry(dpsDifference, "Damage");
+		EquipmentComparerPanel comparerPanel = UnityEngine.Object.Instantiate(panel, panelsTransform).GetComponent<EquipmentComparerPanel>();
+		comparerPanel.TryAddEntry(dpsDifference, "Damage");
 		Array values = Enum.GetValues(typeof(AttributeType));
-		foreach (AttributeType item in values)
+		foreach (AttributeType attributeType in values)
 		{
-			component.TryAddEntry(attributeDifference.GetValue(item), item.ToString());
+			comparerPanel.TryAddEntry(attributeDifference.GetValue(attributeType), attributeType.ToString());
 		}
 		// Drops panels where every difference is below minEntryValue.
-		if (!component.HasEntries)
+		if (!comparerPanel.HasEntries)
 		{
-			UnityEngine.Object.Destroy(component.gameObject);
+			UnityEngine.Object.Destroy(comparerPanel.gameObject);
 		}
 	}
 

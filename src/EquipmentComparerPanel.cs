@@ -19,9 +19,9 @@ public class EquipmentComparerPanel : MonoBehaviour
 	{
 		if (Mathf.Abs(value) >= minEntryValue)
 		{
-			EquipmentComparerEntry component = Object.Instantiate(entry, base.transform).GetComponent<EquipmentComparerEntry>();
-			component.SetText(GetEntryText(value, label));
-			component.SetColor(GetEntryColor(value));
+			EquipmentComparerEntry comparerEntry = Object.Instantiate(entry, base.transform).GetComponent<EquipmentComparerEntry>();
+			comparerEntry.SetText(GetEntryText(value, label));
+			comparerEntry.SetColor(GetEntryColor(value));
 			entryCount++;
 		}
 	}
@@ -37,9 +37,9 @@ public class EquipmentComparerPanel : MonoBehaviour
 	private string GetEntryText(float value, string label)
 	{
 		// Negative numbers carry their own minus sign; zero gets no sign and the negative colour.
-		string text = ((value > 0f) ? "+" : "");
+		string sign = ((value > 0f) ? "+" : "");
 		// One decimal place at most; 2.25 becomes 2.2 or 2.3 by rounding, 3.0 becomes 3.
-		return string.Format("{0}{1} {2}", text, value.ToString("0.#"), label);
+		return string.Format("{0}{1} {2}", sign, value.ToString("0.#"), label);
 	}
 
 	private Color GetEntryColor(float value)

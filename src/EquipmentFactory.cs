@@ -250,16 +250,15 @@ public static class EquipmentFactory
 
         int similarKeywords = 0;
 
-        // Despite the name, this holds the longer token count, so a missing trailing token counts
-        // as a mismatch.
-        int minLength = Mathf.Max(split1.Length, split2.Length);
-        for (int i = 0; i < minLength; i++)
+        // Holds the longer token count, so a missing trailing token counts as a mismatch.
+        int maxLength = Mathf.Max(split1.Length, split2.Length);
+        for (int i = 0; i < maxLength; i++)
         {
             if (split1.Length > i && split2.Length > i && split1[i] == split2[i])
                 similarKeywords++;
         }
 
-        return similarKeywords >= minLength - 1;
+        return similarKeywords >= maxLength - 1;
     }
 
     /// <summary>

@@ -85,12 +85,12 @@ public class Inventory : ItemSlotWindow {
     }
 
     public bool TryRemoveItems (Item[] items) {
-        bool rv = true;
+        bool removedAll = true;
         foreach (Item item in items) {
             // Every item is attempted even after a failure.
-            rv &= TryRemoveItem(item);
+            removedAll &= TryRemoveItem(item);
         }
-        return rv;
+        return removedAll;
     }
 
     private int GetAvailableCapacity() {
