@@ -97,8 +97,7 @@ public static class CostumeFactory
 				{
 					continue;
 				}
-				CostumeSaveData[] value = costumeUnlock.Value;
-				foreach (CostumeSaveData data in value)
+				foreach (CostumeSaveData data in costumeUnlock.Value)
 				{
 					foreach (Costume costume in costumes[costumeUnlock.Key])
 					{

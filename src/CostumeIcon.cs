@@ -43,8 +43,7 @@ public class CostumeIcon : MonoBehaviour
 
 	private Color GetRarityColor(Rarity rarity)
 	{
-		RarityColor[] array = rarityColors;
-		foreach (RarityColor rarityColor in array)
+		foreach (RarityColor rarityColor in rarityColors)
 		{
 			if (rarityColor.rarity == rarity)
 			{

@@ -258,8 +258,7 @@ public class Costumes : InteractableWindow<CostumeWardrobe>
 	{
 		if (costume != null)
 		{
-			RarityColor[] array = rarityGlowColors;
-			foreach (RarityColor rarityColor in array)
+			foreach (RarityColor rarityColor in rarityGlowColors)
 			{
 				if (rarityColor.rarity == costume.rarity)
 				{

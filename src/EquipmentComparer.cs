@@ -104,8 +104,7 @@ public class EquipmentComparer : MonoBehaviour
 	{
 		EquipmentComparerPanel comparerPanel = UnityEngine.Object.Instantiate(panel, panelsTransform).GetComponent<EquipmentComparerPanel>();
 		comparerPanel.TryAddEntry(dpsDifference, "Damage");
-		Array values = Enum.GetValues(typeof(AttributeType));
-		foreach (AttributeType attributeType in values)
+		foreach (AttributeType attributeType in Enum.GetValues(typeof(AttributeType)))
 		{
 			comparerPanel.TryAddEntry(attributeDifference.GetValue(attributeType), attributeType.ToString());
 		}

@@ -50,8 +50,7 @@ using UnityEngine;
             string header = "Socket into equipment at the anvil";
             string armor = string.Format("Armor: +{0}", attributeType);
             string weapon = string.Format("Weapon: +{0}% chance to {1}", GetWeaponAbilityEffectChance() * 100f, abilityEffectName);
-            string description = string.Format("{0}\n{1}\n{2}", header, armor, weapon);
-            return description;
+            return string.Format("{0}\n{1}\n{2}", header, armor, weapon);
         }
 
         public string GetEquipmentDescription(Equipment equipment) {

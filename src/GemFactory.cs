@@ -44,8 +44,7 @@ public static class GemFactory {
     };
 
     public static Gem GetGem(Rarity rarity, ElementProbabilityChooser elementChooser) {
-        Element element = elementChooser.Roll();
-        return GetGem(rarity, element);
+        return GetGem(rarity, elementChooser.Roll());
     }
 
     public static Gem GetGem(Rarity rarity, Element element) {
