@@ -140,7 +140,7 @@ public class Alchemy : InteractableWindow<AlchemyTable>
 			var hasPreviousUpgradeLearned = HasLearnedAlchemyPotionRank(selectedPotion, alchemyPotionRank.PreviousRank());
 			// Only ranks above the first need the previous rank and the skill; the first rank is
 			// always learnable.
-			if (alchemyPotionRank > 0)
+			if (alchemyPotionRank > minAlchemyPotionRank)
 			{
 				if (!hasPreviousUpgradeLearned || !hasSkillRequired)
 				{
@@ -280,7 +280,7 @@ public class Alchemy : InteractableWindow<AlchemyTable>
 
 	int GetRequiredSkillValue(AlchemyPotionRank alchemyPotionRank)
 	{
-		if (alchemyPotionRank > 0)
+		if (alchemyPotionRank > minAlchemyPotionRank)
 		{
 			// Required skill accumulates: each rank needs the previous requirement plus the
 			// previous rank's granted skill times skillRequiredScalar. With a scalar of 5: 0, 5,

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Chest : MonoBehaviour
 {
-    [Range(1, 100)]
+    [Range(Character.minLevel, Character.maxLevel)]
     public int level;
     public Rarity rarity;
     public bool spawnLoot;

@@ -134,7 +134,7 @@ public static class EquipmentFactory
     {
         // Levels above 100 are capped so value and attribute scaling never exceed the level-100
         // figures.
-        level = Mathf.Min(100, level);
+        level = Mathf.Min(Character.maxLevel, level);
 
         EquipmentType equipmentType = equipmentTypeChooser.Roll();
 

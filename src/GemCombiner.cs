@@ -64,7 +64,7 @@ public class GemCombiner : GemCrafterPanel {
             // The combined gem has the same element and one rarity higher.
             Gem combineGem = GemFactory.GetGem(gem.rarity + 1, gem.element);
             // Four input gems are consumed per combine.
-            itemSlot.IncrementItemStackCount(-4);
+            itemSlot.IncrementItemStackCount(-Gem.CountRequiredForCombination);
 
             if (outputSlot.IsEmpty()) {
                 outputSlot.SetItem(combineGem);

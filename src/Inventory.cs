@@ -33,7 +33,7 @@ public class Inventory : ItemSlotWindow {
                 }
             }
             else if (item.stackable && itemSlot.canStack && itemSlot.GetItem().CanStack(item)) {
-                if (itemSlot.GetItem().stackCount + item.stackCount <= 999) {
+                if (itemSlot.GetItem().stackCount + item.stackCount <= Item.maxStackCount) {
                     ItemCollection.Instance.AddItemCollectionNotification(item);
                     itemSlot.IncrementItemStackCount(item.stackCount);
                     return true;
@@ -41,7 +41,7 @@ public class Inventory : ItemSlotWindow {
                 else {
                     // Tops the stack to 999 and carries the rest; e.g. 990 held plus 20 adds 9 and
                     // leaves 11.
-                    int stackable = 999 - itemSlot.GetItem().stackCount;
+                    int stackable = Item.maxStackCount - itemSlot.GetItem().stackCount;
                     ItemCollection.Instance.AddItemCollectionNotification(item, stackable);
                     itemSlot.IncrementItemStackCount(stackable);
                     item.stackCount -= stackable;

@@ -71,7 +71,7 @@ public abstract class ItemSlot<T> : Slot where T : Item
         if (canStack && item.CanStack(selectedItem))
         {
             // Stacks cap at 999; e.g. 990 in the slot and 20 held moves 9, leaving 11 held.
-            int transferAmount = Mathf.Min(999 - item.stackCount, selectedItem.stackCount);
+            int transferAmount = Mathf.Min(Item.maxStackCount - item.stackCount, selectedItem.stackCount);
             IncrementItemStackCount(transferAmount);
             cursor.IncrementSelectedItemStackCount(-transferAmount);
 
