@@ -29,8 +29,7 @@ public static class AetherFactory {
     /// parts that fail to parse are skipped.
     /// </summary>
     public static void LoadSprites() {
-        MaterialType materialType = MaterialType.Aether;
-        Sprite[] sprites = Resources.LoadAll<Sprite>(materialType.ToString());
+        Sprite[] sprites = Resources.LoadAll<Sprite>(MaterialType.Aether.ToString());
         foreach (Sprite sprite in sprites) {
             string[] strings = sprite.name.Split('_');
             foreach (string str in strings) {

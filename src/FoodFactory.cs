@@ -77,9 +77,7 @@ public static class FoodFactory
     {
         if (!spritesLoaded)
         {
-            ItemType itemType = ItemType.Food;
-
-            Sprite[] itemSprites = Resources.LoadAll<Sprite>(itemType.ToString());
+            Sprite[] itemSprites = Resources.LoadAll<Sprite>(ItemType.Food.ToString());
 
             foreach (Sprite itemSprite in itemSprites)
             {
