@@ -31,10 +31,10 @@ public static class AetherFactory {
     public static void LoadSprites() {
         Sprite[] sprites = Resources.LoadAll<Sprite>(MaterialType.Aether.ToString());
         foreach (Sprite sprite in sprites) {
-            string[] strings = sprite.name.Split('_');
-            foreach (string str in strings) {
+            string[] nameParts = sprite.name.Split('_');
+            foreach (string namePart in nameParts) {
                 try {
-                    Element element = EnumHelper.Parse<Element>(str, true);
+                    Element element = EnumHelper.Parse<Element>(namePart, true);
                     // A second sprite for the same element throws on Add.
                     AetherFactory.sprites.Add(element, sprite);
                     break;
