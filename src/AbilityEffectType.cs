@@ -1,5 +1,5 @@
 /// <summary>
-/// Kinds of effect an ability can apply. The Recieved spellings are the member names as they stand.
+/// Kinds of effect an ability can apply.
 /// </summary>
 public enum AbilityEffectType
 {
