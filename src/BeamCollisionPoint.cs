@@ -33,8 +33,7 @@ public class BeamCollisionPoint : MonoBehaviour
 
     private void Tick()
     {
-        AbilityObject obj = ability.GetAbilityObjectInstance(transform);
-        obj.Faction = faction;
+        ability.GetAbilityObjectInstance(transform).Faction = faction;
     }
 
     public void SetActive(bool active = true)

@@ -159,10 +159,10 @@ public class BeamEmitter : MonoBehaviour
     {
         if (CanBeHit && GameLayer.Ability.Contains(collision.gameObject))
         {
-            AbilityObjectCollider obj = collision.gameObject.GetComponent<AbilityObjectCollider>();
-            if (obj != null && obj.Faction != faction)
+            AbilityObjectCollider abilityObject = collision.gameObject.GetComponent<AbilityObjectCollider>();
+            if (abilityObject != null && abilityObject.Faction != faction)
             {
-                ReceiveHit(obj.ObjectValue);
+                ReceiveHit(abilityObject.ObjectValue);
             }
         }
     }
