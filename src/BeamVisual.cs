@@ -66,8 +66,7 @@ public class BeamVisual : MonoBehaviour
     /// </summary>
     private List<ParticleSystem> GetAllParticles(ParticleSystem particleSystem)
     {
-        List<ParticleSystem> findParticles = new List<ParticleSystem>() { particleSystem };
-        List<ParticleSystem> allParticles = findParticles;
+        List<ParticleSystem> allParticles = new List<ParticleSystem>() { particleSystem };
         foreach (Transform child in particleSystem.transform)
         {
             ParticleSystem childParticleSystem = child.GetComponent<ParticleSystem>();
