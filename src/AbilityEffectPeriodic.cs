@@ -81,7 +81,7 @@ public class AbilityEffectPeriodic : AbilityEffect {
         // fast forward the ticks to reflect percent passed
         currentTick = (int)(diff * ticks);
         // subtract floating point from it to get exact tick duration percentage
-        tickCooldown.SetPercent(1f - (diff % (1f / (float)ticks)) * ticks);
+        tickCooldown.SetPercent(1f - (diff % (1f / ticks)) * ticks);
     }
 
     public override void Restart(float value) {

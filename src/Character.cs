@@ -1889,7 +1889,7 @@ public abstract class Character : MonoBehaviour
 	{
 		if (this.effects.CanAdd(abilityEffect))
 		{
-			AbilityEffect newEffect = Instantiate(abilityEffect, this.effects.transform) as AbilityEffect;
+			AbilityEffect newEffect = Instantiate(abilityEffect, this.effects.transform);
 			newEffect.SetCaster(caster);
 			newEffect.SetTarget(this);
 
