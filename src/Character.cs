@@ -81,7 +81,7 @@ public abstract class Character : MonoBehaviour
 		this.abilitiesTransform = this.transform.Find("Abilities");
 
 		// initialize movement
-		this.movement.SpeedScalar = 1f;
+		this.movement.SpeedScalar = CharacterMovement.DefaultSpeedScalar;
 
 		// arrow
 		this.dashArrow = this.transform.Find("Visuals").Find("DashArrow").GetComponent<DashArrow>();
@@ -747,7 +747,7 @@ public abstract class Character : MonoBehaviour
 			{ 
 				// Per-step force is clamped to 14..60 regardless of speed modifiers; climbing
 				// scales it by the mass scalar to offset the heavier body.
-				this.AddForce(direction.ToVector() * Mathf.Clamp(this.movement.Speed * this.effects.MovementSpeedModifier, 14f, 60f) * (movement.climbing ? movement.climbingMassScalar : 1f));
+				this.AddForce(direction.ToVector() * Mathf.Clamp(this.movement.Speed * this.effects.MovementSpeedModifier, CharacterMovement.MinRunSpeed, CharacterMovement.MaxRunSpeed) * (movement.climbing ? movement.climbingMassScalar : 1f));
 			}
 		}
 	}
@@ -1452,7 +1452,7 @@ public abstract class Character : MonoBehaviour
 		this.movement.swimming = false;
 		this.animator.SetBool("Swimming", false);
 		// Mass resets to exactly 1, not to the pre-swim value.
-		this.rigidBody2D.mass = 1f;
+		this.rigidBody2D.mass = defaultMass;
 		this.EnableGravity(true);
 	}
 
@@ -1460,7 +1460,7 @@ public abstract class Character : MonoBehaviour
 	{
 		// The boost grows with swim mass: mass 1 gives none, mass 3 gives twice jumpPower times
 		// the scalar, offsetting the heavier body.
-		return Vector2.up * this.movement.jumpPower * this.movement.swimJumpBoostScalar * (this.movement.swimMass / 1f - 1f);
+		return Vector2.up * this.movement.jumpPower * this.movement.swimJumpBoostScalar * (this.movement.swimMass / defaultMass - 1f);
 	}
 
 	// float
