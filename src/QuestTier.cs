@@ -1,25 +1,9 @@
-using System;
-using UnityEngine;
-
-[Serializable]
-public class QuestTierLevel
-{
-    //The min level required to be of this tier
-    public int level;
-    public QuestTier questTier;
-}
-
 /// <summary>
-/// Maps the zero-based tier enum to a one-based difficulty, so the first tier gives 1 and the third
-/// gives 3.
+/// Quest tiers. The lowercase names are used as they stand.
 /// </summary>
-public static class QuestTierExtensionMethods
+public enum QuestTier
 {
-    /// <summary>
-    /// Returns the difficulty value of the quest tier
-    /// </summary>
-    public static int ToValue(this QuestTier questTier)
-    {
-        return (int)questTier + 1;
-    }
+    tier1,
+    tier2,
+    tier3
 }
