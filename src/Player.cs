@@ -173,8 +173,7 @@ public class Player : Character
     {
         if (IsType<T>(item))
         {
-            var t = (T)item;
-            pickUpAction(t);
+            pickUpAction((T)item);
             ItemCollection.Instance.AddItemCollectionNotification(item);
             return true;
         }
