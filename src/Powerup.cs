@@ -33,7 +33,7 @@ public class Powerup : MonoBehaviour
          this.collected = true;
          this.animator.SetTrigger("Collect");
          player.CollectPowerup(this);
-         AudioSourceManager.Instance.PlaySound(collectSound, (Vector2)transform.position, 0.2f);
+         AudioSourceManager.Instance.PlaySound(collectSound, transform.position, 0.2f);
       }
    }
 

@@ -14,7 +14,7 @@ public class PowerupSpawner : Spawner
    {
       // Element odds come only from the chooser; the powerups array just maps each element to a
       // prefab.
-      Instantiate(GetPowerup(elementChooser.Roll()), (Vector3)position, Quaternion.identity, this.transform);
+      Instantiate(GetPowerup(elementChooser.Roll()), position, Quaternion.identity, this.transform);
    }
 
    /// <summary>
