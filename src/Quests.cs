@@ -43,12 +43,12 @@ public class Quests : Window
         QuestSlots = new QuestSlot[questCount];
         for (int i = 0; i < questCount; i++)
         {
-            var quest = Instantiate(questSlot, questSlotsTransform);
-            quest.SetQuest(GetRandomQuest());
-            quest.QuestTracker = questTracker;
-            quest.OnQuestCompleted += QuestCompleted;
-            quest.OnQuestSlotChanged += QuestSlotChanged;
-            QuestSlots[i] = quest;
+            var slot = Instantiate(questSlot, questSlotsTransform);
+            slot.SetQuest(GetRandomQuest());
+            slot.QuestTracker = questTracker;
+            slot.OnQuestCompleted += QuestCompleted;
+            slot.OnQuestSlotChanged += QuestSlotChanged;
+            QuestSlots[i] = slot;
         }
     }
 

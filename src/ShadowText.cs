@@ -11,14 +11,14 @@ public class ShadowText : MonoBehaviour
 
     private void Awake()
     {
-        var self = GetComponentsInChildren<Text>();
+        var texts = GetComponentsInChildren<Text>();
 
         // Child order decides the roles: the first Text found is the shadow and the second the
         // front. With fewer than two, every call here does nothing.
-        if(self.Length >= 2)
+        if(texts.Length >= 2)
         {
-            textShadow = self[0];
-            textColor = self[1];
+            textShadow = texts[0];
+            textColor = texts[1];
         }
     }
 
