@@ -459,7 +459,7 @@ public class Player : Character
 
     public int GainExperience(int experiencePoints)
     {
-        if (level <= 100)
+        if (level <= maxLevel)
         {
             // The modifier is applied before adding, and the cast truncates toward zero. The
             // caller receives this modified amount.
@@ -467,9 +467,9 @@ public class Player : Character
 
             currentExperience += experiencePoints;
 
-            // Experience can cover several levels at once, so this loops. The level < 100 check
+            // Experience can cover several levels at once, so this loops. The level < maxLevel check
             // stops it at the cap.
-            while (currentExperience >= ExperienceRequiredToLevel && level < 100)
+            while (currentExperience >= ExperienceRequiredToLevel && level < maxLevel)
                 LevelUp();
 
             // Once the loop ends, any leftover above the current requirement is clamped. At level
@@ -483,7 +483,7 @@ public class Player : Character
 
     void LevelUp()
     {
-        if (level < 100)
+        if (level < maxLevel)
         {
             // The spent XP must be subtracted before level++, because ExperienceRequiredToLevel is
             // derived from the current level.
