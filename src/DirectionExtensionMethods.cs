@@ -59,7 +59,6 @@ public static class DirectionExtensionMethods
 	public static float GetNormalAngle( this Direction direction )
 	{
 		// Depends on the enum's integer values: 1 gives 0 degrees, 2 gives 90, 3 gives 180.
-		int result = ((int)direction-1)*90;
-		return result;
+		return ((int)direction-1)*90;
 	}
 }
