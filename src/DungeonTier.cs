@@ -61,7 +61,7 @@ public class DungeonTier
         }
         else if (tier < Tier.Tier4)
         {
-            return new DungeonTier((Tier)tier + 1, Element.Nature);
+            return new DungeonTier(tier + 1, Element.Nature);
         }
         return null;
     }
@@ -128,7 +128,7 @@ public class DungeonTier
             return false;
 
         var other = obj as DungeonTier;
-        if ((DungeonTier)other == null)
+        if (other == null)
             return false;
 
         return (this == other);
