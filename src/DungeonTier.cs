@@ -69,7 +69,7 @@ public class DungeonTier
     private int LevelsPerTier {
         get {
             // Integer division drops any remainder, e.g. four Tier values give 25 levels per tier.
-            return 100 / Enum.GetValues(typeof(Tier)).Length;
+            return Character.maxLevel / Enum.GetValues(typeof(Tier)).Length;
         }
     }
 
