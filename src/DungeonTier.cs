@@ -93,7 +93,7 @@ public class DungeonTier
         if (!FinalBoss)
             return LevelsPerDungeon;
         else
-            return 3;
+            return Dungeon.FinalBossFloorCount;
     }
 
     public int FloorLevelIncrement {
