@@ -115,7 +115,7 @@ public class ElementalAmulet : MonoBehaviour
 
         player.SpawnCombatText("!", CombatTextType.Info);
 
-        yield return StartCoroutine(animator.WaitForTrigger("BaseOpen", 1, 0.1f, 2));
+        yield return StartCoroutine(animator.WaitForTrigger("BaseOpen", (int)ElementalAmuletAnimationLayer.Base, 0.1f, 2));
         yield return new WaitForSeconds(1.25f);
 
         yield return StartCoroutine(Dialog.Instance.OpenWaitToClose(DialogProfileType.Wispy,
@@ -128,7 +128,7 @@ public class ElementalAmulet : MonoBehaviour
 
         player.SpawnCombatText("!!", CombatTextType.Info);
 
-        yield return StartCoroutine(animator.WaitForTrigger("BossExitBase", 3, 0.1f, 2));
+        yield return StartCoroutine(animator.WaitForTrigger("BossExitBase", (int)ElementalAmuletAnimationLayer.Boss, 0.1f, 2));
         yield return new WaitForSeconds(2.75f);
         yield return StartCoroutine(Dialog.Instance.OpenWaitToClose(DialogProfileType.Wispy,
         "Hey uh, that thing looks a lot like you... do you two know each other?",
@@ -164,14 +164,14 @@ public class ElementalAmulet : MonoBehaviour
 
         player.SpawnCombatText("!!!!", CombatTextType.Info);
 
-        yield return StartCoroutine(animator.WaitForTrigger("AbsorbKeys", 4, 0.1f, 2));
+        yield return StartCoroutine(animator.WaitForTrigger("AbsorbKeys", (int)ElementalAmuletAnimationLayer.Keys, 0.1f, 2));
 
         yield return StartCoroutine(Dialog.Instance.OpenWaitToClose(DialogProfileType.Wispy,
         "Noooo... not the keys!?!? This can't be..."));
 
         EnableBossParticles(false);
 
-        yield return StartCoroutine(animator.WaitForTrigger("BossEnterBase", 3, 0.1f, 2));
+        yield return StartCoroutine(animator.WaitForTrigger("BossEnterBase", (int)ElementalAmuletAnimationLayer.Boss, 0.1f, 2));
         yield return StartCoroutine(bossVortexDoor.EnableVortexParticles(false));
         yield return new WaitForSeconds(1f);
 
@@ -231,7 +231,7 @@ public class ElementalAmulet : MonoBehaviour
         // Saved only after the gem lands, so a gem interrupted mid-flight is not recorded.
         MemoryCard.LoadedCharacter.SetDungeonTierStatus(dungeonTier, DungeonTierStatus.Complete);
 
-        yield return StartCoroutine(animator.WaitForTrigger("Spin", 0, 0.1f, 2));
+        yield return StartCoroutine(animator.WaitForTrigger("Spin", (int)ElementalAmuletAnimationLayer.AmuletIdle, 0.1f, 2));
 
         if (dungeonTier.ShouldSpawnKey)
         {
@@ -552,7 +552,7 @@ public class ElementalAmulet : MonoBehaviour
 
     public IEnumerator FinalBossEnterBase(bool finalTier)
     {
-        yield return StartCoroutine(animator.WaitForTrigger(finalTier ? "BossEnterBaseDefeat" : "BossEnterBaseRevive", 3, 0.1f, 2));
+        yield return StartCoroutine(animator.WaitForTrigger(finalTier ? "BossEnterBaseDefeat" : "BossEnterBaseRevive", (int)ElementalAmuletAnimationLayer.Boss, 0.1f, 2));
 
         if (finalTier)
         {
