@@ -652,15 +652,15 @@ public class ElementalAmulet : MonoBehaviour
 
     private void SpawnFirework(Element element, Vector2 position)
     {
-        ElementFireworkEffect fireworkEffects = GetFireworkEffect(element);
+        ElementFireworkEffect fireworkEffect = GetFireworkEffect(element);
 
         // Elements with no configured effect spawn nothing.
-        if (fireworkEffects != null)
+        if (fireworkEffect != null)
         {
             FireworkParticleSystem newFirework = Instantiate(firework, position, Quaternion.identity, transform);
 
-            newFirework.SetTrailParticles(fireworkEffects.trailParticles);
-            newFirework.SetBurstParticles(fireworkEffects.burstParticles);
+            newFirework.SetTrailParticles(fireworkEffect.trailParticles);
+            newFirework.SetBurstParticles(fireworkEffect.burstParticles);
         }
     }
 
