@@ -13,8 +13,7 @@ public class ElementalVortexParticleSystem : VortexParticleSystem
 	private void Awake()
 	{
 		elementParticles = new List<ElementParticleSystem>();
-		Element[] array = (Element[])global::System.Enum.GetValues(typeof(Element));
-		foreach (Element element in array)
+		foreach (Element element in (Element[])global::System.Enum.GetValues(typeof(Element)))
 		{
 			// Needs a child named after every element with Particles after it, otherwise Awake
 			// throws.
