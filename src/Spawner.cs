@@ -35,15 +35,15 @@ public abstract class Spawner : MonoBehaviour
 
 	public virtual void Clear()
 	{
-		int num = 0;
+		int destroyedCount = 0;
 		// Destroy is deferred to the end of the frame, so the children can be walked while it
 		// runs.
 		foreach (Transform item in transform)
 		{
-			num++;
+			destroyedCount++;
 			UnityEngine.Object.Destroy(item.gameObject);
 		}
-		Debug.Log(string.Format("{0} Destroyed {1} items", this, num));
+		Debug.Log(string.Format("{0} Destroyed {1} items", this, destroyedCount));
 	}
 
 	public virtual void Spawn(int level, Vector2 position)
