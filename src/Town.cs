@@ -92,7 +92,7 @@ public class Town : MonoBehaviour
             GenerateDoors();
         }
 
-        player.OnLevelChanged(TODORemoveThis);
+        player.OnLevelChanged(OnPlayerLevelChanged);
     }
 
     private void Start()
@@ -113,13 +113,13 @@ public class Town : MonoBehaviour
 
     private void GenerateDoors()
     {
-        Transform signsTransform = transform.Find("Doors");
+        Transform doorsTransform = transform.Find("Doors");
 
         dungeonDoors = new List<DungeonPortalDoor>();
         // One door is spawned per standard element, placed by its entry in dungeonDoorPositions.
         foreach (Element element in ElementExtensionMethods.standardElements)
         {
-            var dungeonDoor = Instantiate(this.dungeonDoor, GetDoorPosition(element), Quaternion.identity, signsTransform);
+            var dungeonDoor = Instantiate(this.dungeonDoor, GetDoorPosition(element), Quaternion.identity, doorsTransform);
             dungeonDoor.SetElement(element);
             dungeonDoors.Add(dungeonDoor);
         }
@@ -395,7 +395,7 @@ public class Town : MonoBehaviour
     /// A destroyed Town compares equal to null, so starting a coroutine is skipped for a stale
     /// subscription.
     /// </summary>
-    private void TODORemoveThis(int level)
+    private void OnPlayerLevelChanged(int level)
     {
         if (this != null)
         {
